@@ -1,0 +1,6 @@
+namespace doodleRace
+{
+	public class OceanEnvironment : Environment
+	{
+	}
+}
