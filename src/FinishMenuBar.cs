@@ -11,7 +11,7 @@ namespace doodleRace {
 
 		private Transform shareButtonTransform;
 
-		public void accentShareButton(float delay) {
+		public void accentShareButton(float delay = 0) {
 			// The platform share button is picked once and reused on later calls.
 			if(shareButtonTransform == null) {
 				Transform androidShareButtonTransform = this.layoutTransform.FindChild("ShareAndroidButton");

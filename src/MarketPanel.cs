@@ -3,6 +3,7 @@ namespace doodleRace
 	using System;
 	using UnityEngine;
 	using branoren;
+	using Console = global::Console;
 
 	public class MarketPanel : MenuPanel
 	{

@@ -63,6 +63,18 @@ namespace doodleRace {
 		}
 
 		/// <summary>
+		/// Prepares the object to go back into the pool.
+		/// </summary>
+		public virtual void poolState() {
+		}
+
+		/// <summary>
+		/// Prepares the object for the road.
+		/// </summary>
+		public virtual void roadState() {
+		}
+
+		/// <summary>
 		/// Components are cached only on the first enable; pooled objects reuse them, so components
 		/// added later are not seen.
 		/// </summary>

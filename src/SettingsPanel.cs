@@ -78,7 +78,7 @@ namespace doodleRace
         /// The audio snapshot is always applied; with updateEverything false, only audio changes,
         /// which is all sound and music need.
         /// </summary>
-        public void applyState(bool updateEverything)
+        public void applyState(bool updateEverything = true)
         {
             bool soundEnabled = SettingManager.instance.soundEnabled;
             bool musicEnabled = SettingManager.instance.musicEnabled;
