@@ -255,6 +255,14 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>
+		/// The application ends: every object is destroyed, as Unity does on quit.
+		/// </summary>
+		internal static void shutdown()
+		{
+			destroy(gameObjects.FindAll(gameObject => gameObject.transform.parent == null && !gameObject.isAsset).ConvertAll(gameObject => (Object)gameObject));
+		}
+
 		internal static void applicationPause(bool pause)
 		{
 			foreach(MonoBehaviour behaviour in behaviours.ToArray()) {

@@ -48,5 +48,7 @@ namespace UnityEngine
 		public static void pressKey(KeyCode key) { Input.keyDown = key; }
 
 		public static void applicationPause(bool pause) { Engine.applicationPause(pause); }
+
+		public static void shutdown() { Engine.shutdown(); }
 	}
 }

@@ -1,0 +1,93 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Loader;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+	/// <summary>
+	/// One run of the game as the host runs it, in assemblies loaded afresh, so that each run
+	/// starts with the game's static state new, as a new process would. Output is what the
+	/// game, its stand-ins and the host print.
+	/// </summary>
+	public sealed class Game : IDisposable
+	{
+		readonly AssemblyLoadContext _context;
+		readonly object _session;
+		readonly StringWriter _output = new StringWriter();
+		readonly TextWriter _console = System.Console.Out;
+
+		public readonly string dataPath;
+
+		public Game(string dataPath = null, int seed = 1, bool teaser = false)
+		{
+			this.dataPath = dataPath ?? Directory.CreateTempSubdirectory("game").FullName;
+			_context = new IsolatedContext();
+			System.Console.SetOut(_output);
+			string[] args = teaser ? new[] { "teaser", "--data", this.dataPath, "--seed", seed.ToString() } : new[] { "--data", this.dataPath, "--seed", seed.ToString() };
+			_session = Activator.CreateInstance(type("Host", "Host.Session"), new object[] { args });
+		}
+
+		Type type(string assembly, string name)
+		{
+			return _context.LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, assembly + ".dll")).GetType(name, true);
+		}
+
+		/// <summary>
+		/// Runs the commands and gives what was printed meanwhile.
+		/// </summary>
+		public string run(params string[] commands)
+		{
+			int start = _output.GetStringBuilder().Length;
+			foreach(string command in commands) {
+				_session.GetType().GetMethod("execute").Invoke(_session, new object[] { command });
+			}
+			return _output.ToString().Substring(start);
+		}
+
+		public string look()
+		{
+			return run("look");
+		}
+
+		public string output { get { return _output.ToString(); } }
+
+		/// <summary>
+		/// Calls a static member of the game, its stand-ins or the host, as a test's own call.
+		/// </summary>
+		public object call(string assembly, string typeName, string method, params object[] args)
+		{
+			try {
+				return type(assembly, typeName).GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance).Invoke(null, args);
+			} catch(TargetInvocationException e) {
+				throw e.InnerException;
+			}
+		}
+
+		public object get(string assembly, string typeName, string property)
+		{
+			return type(assembly, typeName).GetProperty(property).GetValue(null);
+		}
+
+		public void Dispose()
+		{
+			_session.GetType().GetMethod("end").Invoke(_session, null);
+			System.Console.SetOut(_console);
+			Assert.DoesNotContain("[exception]", _output.ToString());
+		}
+
+		class IsolatedContext : AssemblyLoadContext
+		{
+			public IsolatedContext() : base(true) { }
+
+			protected override Assembly Load(AssemblyName name)
+			{
+				string path = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
+				return File.Exists(path) && name.Name != "xunit.core" ? LoadFromAssemblyPath(path) : null;
+			}
+		}
+	}
+}
