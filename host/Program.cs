@@ -97,11 +97,6 @@ namespace Host
 					case "look":
 						System.Console.Write(look());
 						break;
-					case "debug":
-						Transform obstacles = DoodleRace.instance.obstacleManager.transform;
-						System.Console.WriteLine("obstacles " + obstacles.childCount + " items " + DoodleRace.instance.roadManager.transform.childCount + " player " + DoodleRace.instance.player.transform.position + " om " + DoodleRace.instance.obstacleManager.GetType().Name + " conc " + DoodleRace.instance.obstacleManager.concreteProbability);
-						foreach(Transform o in obstacles) System.Console.WriteLine("  " + o.name + " " + o.position + " active " + o.gameObject.activeInHierarchy);
-						break;
 					case "quit":
 						return false;
 					default:
@@ -172,14 +167,32 @@ namespace Host
 			result.AppendLine("open: " + string.Join(", ", open));
 
 			PlayerController player = DoodleRace.instance.player;
-			result.AppendLine(string.Format(CultureInfo.InvariantCulture, "player: {0}{1}, speed {2:F1} km/h, distance {3:F2} km, cups {4}, vehicle {5}",
+			result.AppendLine(string.Format(CultureInfo.InvariantCulture, "player: {0}{1}, speed {2:F1} km/h, distance {3:F2} km, cups {4}, vehicle {5}{6}, x {7:F1}",
 				player.state, player.isAutomatic ? " (automatic)" : string.Empty, player.speedScore, player.distance / PlayerController.UNITS_PER_KM,
-				SettingManager.instance.cups, SettingManager.instance.vehicle));
+				SettingManager.instance.cups, SettingManager.instance.vehicle,
+				player.booster == null ? string.Empty : ", booster " + player.booster.boostName + (player.booster.isCharged ? " (charged)" : string.Empty),
+				player.transform.localPosition.x));
+
+			// the road ahead: what lies in which lane, and how far ahead
+			List<string> ahead = new List<string>();
+			foreach(Transform obstacle in DoodleRace.instance.obstacleManager.transform) {
+				float distance = player.transform.position.z - obstacle.position.z;
+				if(obstacle.gameObject.activeInHierarchy && distance > -2 && distance < 100) {
+					ahead.Add(string.Format(CultureInfo.InvariantCulture, "{0} x {1:F0} in {2:F0}", obstacle.name, obstacle.position.x, distance));
+				}
+			}
+			if(ahead.Count > 0) result.AppendLine("ahead: " + string.Join(", ", ahead));
 
 			foreach(MarketItemRenderer item in UnityEngine.Object.FindObjectsOfType<MarketItemRenderer>()) {
 				MarketVehicleRenderer vehicle = item as MarketVehicleRenderer;
 				result.AppendLine("item " + item.index + ": " + (vehicle != null ? vehicle.vehicleName + (item.isAvailable ? "" : " (locked)") : "gift box") + (item.selected ? " (selected)" : ""));
 			}
+
+			List<string> buttons = new List<string>();
+			foreach(Selectable selectable in UnityEngine.Object.FindObjectsOfType<Selectable>()) {
+				if(selectable.interactable && shown(selectable.transform)) buttons.Add(path(selectable.transform));
+			}
+			result.AppendLine("buttons: " + string.Join(", ", buttons));
 
 			foreach(Text text in UnityEngine.Object.FindObjectsOfType<Text>()) {
 				if(text.enabled && text.text.Length > 0 && shown(text.transform)) result.AppendLine(path(text.transform) + ": " + text.text.Replace("\n", " / "));

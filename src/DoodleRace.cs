@@ -281,6 +281,7 @@ namespace doodleRace {
 					// The quest type is taken from the vehicle name plus "Quest", so each vehicle
 					// needs a matching quest name.
 					SettingManager.instance.quest = QuestFactory.create(SettingManager.instance.vehicle + "Quest");
+					AnalyticsDecorator.instance.questStart(SettingManager.instance.quest.name);
 				}
 			}
 

@@ -98,7 +98,7 @@ namespace doodleRace
 			storeKitMgr.removeEventListener("upgradeError", onInAppPurchaseError);
 		}
 
-		public void panelClick() {}
+		public void panelClick() { dispatchEvent(new CustomEvent("click")); }
 
 		public void descButtonClick()
 		{

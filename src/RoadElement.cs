@@ -136,6 +136,23 @@ namespace doodleRace
 					}
 				}
 				
+				if(shuffledlanes4.Count > 0)
+				{
+					GameObject powerUpGO = om.createPowerUp();
+					if(powerUpGO)
+					{
+						powerUpGO.transform.localPosition = new Vector3(shuffledlanes4[0], 0, transform.position.z);
+						shuffledlanes4.RemoveAt(0);
+					}
+				}
+				
+				// the quest places its object in a free lane, taken off the list
+				GameObject questGO = om.createQuestObject(shuffledlanes4);
+				if(questGO)
+				{
+					questGO.transform.localPosition += new Vector3(0, 0, transform.position.z);
+				}
+				
 				// choose forbidden lanes
 				if(concMain)
 				{

@@ -117,10 +117,8 @@ namespace doodleRace
 		{
 			GameObject instance;
 
-			// _frontPosition.z is negative, so this test passes only when the top distance is
-			// nonpositive, and the > 0 check then rules that out.
 			float newTopDistance = SocialDecorator.convertScoreToDistance(SocialDecorator.instance.distanceTop);
-			float currentDistance = _frontPosition.z;
+			float currentDistance = -_frontPosition.z;
 
 			if (!SettingManager.instance.tutorialEnabled && !_elementNewDistanceAdded && newTopDistance <= currentDistance && newTopDistance > 0.0f)
 			{                                     	

@@ -67,9 +67,21 @@ namespace Tests
 			}
 		}
 
-		public object get(string assembly, string typeName, string property)
+		/// <summary>
+		/// A value of the game read through its members: a static member of the type, then each
+		/// member named in the path ("instance.player.state").
+		/// </summary>
+		public object value(string typeName, string path, string assembly = "DoodleRace")
 		{
-			return type(assembly, typeName).GetProperty(property).GetValue(null);
+			object target = null;
+			Type targetType = type(assembly, typeName);
+			foreach(string name in path.Split('.')) {
+				const BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance | BindingFlags.FlattenHierarchy;
+				PropertyInfo property = targetType.GetProperty(name, flags);
+				target = property != null ? property.GetValue(target) : targetType.GetField(name, flags).GetValue(target);
+				targetType = target.GetType();
+			}
+			return target;
 		}
 
 		public void Dispose()
