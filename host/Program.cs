@@ -167,11 +167,15 @@ namespace Host
 			result.AppendLine("open: " + string.Join(", ", open));
 
 			PlayerController player = DoodleRace.instance.player;
-			result.AppendLine(string.Format(CultureInfo.InvariantCulture, "player: {0}{1}, speed {2:F1} km/h, distance {3:F2} km, cups {4}, vehicle {5}{6}, x {7:F1}",
+			string world = string.Empty;
+			foreach(Transform environment in DoodleRace.instance.environment.transform) {
+				if(environment.gameObject.activeSelf) world = environment.name;
+			}
+			result.AppendLine(string.Format(CultureInfo.InvariantCulture, "player: {0}{1}, speed {2:F1} km/h, distance {3:F2} km, cups {4}, vehicle {5} in {8}{6}, x {7:F1}",
 				player.state, player.isAutomatic ? " (automatic)" : string.Empty, player.speedScore, player.distance / PlayerController.UNITS_PER_KM,
 				SettingManager.instance.cups, SettingManager.instance.vehicle,
 				player.booster == null ? string.Empty : ", booster " + player.booster.boostName + (player.booster.isCharged ? " (charged)" : string.Empty),
-				player.transform.localPosition.x));
+				player.transform.localPosition.x, world));
 
 			// the road ahead: what lies in which lane, and how far ahead
 			List<string> ahead = new List<string>();
@@ -183,7 +187,9 @@ namespace Host
 			}
 			if(ahead.Count > 0) result.AppendLine("ahead: " + string.Join(", ", ahead));
 
-			foreach(MarketItemRenderer item in UnityEngine.Object.FindObjectsOfType<MarketItemRenderer>()) {
+			MarketItemRenderer[] items = UnityEngine.Object.FindObjectsOfType<MarketItemRenderer>();
+			Array.Sort(items, (a, b) => a.index.CompareTo(b.index));
+			foreach(MarketItemRenderer item in items) {
 				MarketVehicleRenderer vehicle = item as MarketVehicleRenderer;
 				result.AppendLine("item " + item.index + ": " + (vehicle != null ? vehicle.vehicleName + (item.isAvailable ? "" : " (locked)") : "gift box") + (item.selected ? " (selected)" : ""));
 			}

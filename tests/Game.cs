@@ -68,6 +68,27 @@ namespace Tests
 		}
 
 		/// <summary>
+		/// The component of a type on the active object at a path under the level.
+		/// </summary>
+		public object component(string path, string typeName, string assembly = "DoodleRace")
+		{
+			object gameObject = call("Stubs", "UnityEngine.GameObject", "Find", "Level/" + path);
+			return gameObject.GetType().GetMethod("GetComponent").MakeGenericMethod(type(assembly, typeName)).Invoke(gameObject, null);
+		}
+
+		/// <summary>
+		/// Calls an instance method of an object of the game, private ones too.
+		/// </summary>
+		public object invoke(object target, string method, params object[] args)
+		{
+			try {
+				return target.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
+			} catch(TargetInvocationException e) {
+				throw e.InnerException;
+			}
+		}
+
+		/// <summary>
 		/// A value of the game read through its members: a static member of the type, then each
 		/// member named in the path ("instance.player.state").
 		/// </summary>
