@@ -7,7 +7,7 @@ namespace doodleRace {
 	public static class QuestFactory {
 
 		private static readonly Dictionary<string, KeyValuePair<Quest.Kind, float>> _quests = new Dictionary<string, KeyValuePair<Quest.Kind, float>>() {
-			{ "FormulaOneQuest",		new KeyValuePair<Quest.Kind, float>(Quest.Kind.Distance, 2) },
+			{ "FormulaOneQuest",		new KeyValuePair<Quest.Kind, float>(Quest.Kind.Cups, 5) },
 			{ "BuggyQuest",				new KeyValuePair<Quest.Kind, float>(Quest.Kind.Cups, 30) },
 			{ "WreckerQuest",			new KeyValuePair<Quest.Kind, float>(Quest.Kind.Concretes, 5) },
 			{ "BabyCarQuest",			new KeyValuePair<Quest.Kind, float>(Quest.Kind.Barriers, 10) },

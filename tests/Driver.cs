@@ -68,9 +68,13 @@ namespace Tests
 				float lane = goal != null ? goal.x : _lanes.OrderBy(l => Math.Abs(l - x)).First();
 
 				if(avoidConcrete) {
-					float horizon = goal != null ? goal.ahead : 45;
-					Func<float, bool> blocked = l => items.Any(item => item.name == "ObstacleConcrete" && Math.Abs(item.x - l) < 1 && item.ahead > 0 && item.ahead < horizon);
-					if(blocked(lane)) lane = _lanes.Where(l => !blocked(l)).OrderBy(l => Math.Abs(l - x)).DefaultIfEmpty(lane).First();
+					// a lane is out while a concrete block is near in it, or on the way to it: in a
+					// lane crossed, or in the car's own lane until the car is out of it
+					Func<float, float, bool> blocked = (l, horizon) => items.Any(item => item.name == "ObstacleConcrete" && item.ahead > -3
+						&& (Math.Abs(item.x - l) < 1 ? item.ahead < horizon
+						: Math.Abs(item.x - x) < 2 ? item.ahead < 3
+						: item.x > Math.Min(l, x) && item.x < Math.Max(l, x) && item.ahead < 15));
+					if(blocked(lane, goal != null ? goal.ahead : 45)) lane = _lanes.Where(l => !blocked(l, 45)).OrderBy(l => Math.Abs(l - lane)).DefaultIfEmpty(lane).First();
 				}
 
 				if(Math.Abs(lane - x) > 0.8f) game.run(lane > x ? "touch 1500 500" : "touch 400 500", "wait 0.1");

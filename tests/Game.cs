@@ -31,6 +31,16 @@ namespace Tests
 			_session = Activator.CreateInstance(type("Host", "Host.Session"), new object[] { args });
 		}
 
+		/// <summary>
+		/// Settings as a previous run of the game would have saved them in the data folder.
+		/// </summary>
+		public static string savedSettings(params string[] lines)
+		{
+			string dataPath = Directory.CreateTempSubdirectory("game").FullName;
+			File.WriteAllLines(Path.Combine(dataPath, "PlayerPrefs.txt"), lines);
+			return dataPath;
+		}
+
 		Type type(string assembly, string name)
 		{
 			return _context.LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, assembly + ".dll")).GetType(name, true);
@@ -70,10 +80,14 @@ namespace Tests
 		/// <summary>
 		/// The component of a type on the active object at a path under the level.
 		/// </summary>
-		public object component(string path, string typeName, string assembly = "DoodleRace")
+		public object component(string path, string typeName)
 		{
-			object gameObject = call("Stubs", "UnityEngine.GameObject", "Find", "Level/" + path);
-			return gameObject.GetType().GetMethod("GetComponent").MakeGenericMethod(type(assembly, typeName)).Invoke(gameObject, null);
+			return componentOf(call("Stubs", "UnityEngine.GameObject", "Find", "Level/" + path), typeName);
+		}
+
+		public object componentOf(object gameObject, string typeName)
+		{
+			return gameObject.GetType().GetMethod("GetComponent").MakeGenericMethod(type("DoodleRace", typeName)).Invoke(gameObject, null);
 		}
 
 		/// <summary>
@@ -100,6 +114,7 @@ namespace Tests
 				const BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance | BindingFlags.FlattenHierarchy;
 				PropertyInfo property = targetType.GetProperty(name, flags);
 				target = property != null ? property.GetValue(target) : targetType.GetField(name, flags).GetValue(target);
+				if(target == null) return null;
 				targetType = target.GetType();
 			}
 			return target;
