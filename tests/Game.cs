@@ -102,6 +102,11 @@ namespace Tests
 			}
 		}
 
+		public static object field(object target, string name)
+		{
+			return target.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+		}
+
 		/// <summary>
 		/// A value of the game read through its members: a static member of the type, then each
 		/// member named in the path ("instance.player.state").
