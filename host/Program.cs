@@ -160,8 +160,8 @@ namespace Host
 			if(Time.timeScale == 0) result.AppendLine("paused");
 
 			List<string> open = new List<string>();
-			foreach(MonoBehaviourDispatcher panel in UnityEngine.Object.FindObjectsOfType<MonoBehaviourDispatcher>()) {
-				if((panel is MenuPanel || panel is MenuBar || panel is SharePreview) && shown(panel.transform)) open.Add(path(panel.transform));
+			foreach(MonoBehaviour panel in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()) {
+				if((panel is MenuPanel || panel is MenuBar || panel is SharePreview || panel is TutorialInput) && shown(panel.transform)) open.Add(path(panel.transform));
 			}
 			if(GameObject.Find(Level.ROOT + "/MainMenu/PauseMenuPanel") != null) open.Add("MainMenu/PauseMenuPanel");
 			result.AppendLine("open: " + string.Join(", ", open));

@@ -54,12 +54,21 @@ namespace branoren {
 			fade(1, duration, delay);
 		}
 
+		/// <summary>
+		/// A fade with no duration and no delay is done at once, and so is its "complete".
+		/// </summary>
 		private void fade(float toAlpha, float duration, float delay) {
 			_fromAlpha = _alpha;
 			_toAlpha = toAlpha;
 			_duration = duration;
 			_delay = delay;
 			_progress = 0;
+
+			if(duration <= 0 && delay <= 0) {
+				_alpha = toAlpha;
+				_progress = -1;
+				dispatchEvent(new CustomEvent("complete"));
+			}
 		}
 
 		public void Update() {
