@@ -13,7 +13,7 @@ namespace Host
 	/// <summary>
 	/// The start: builds level 0 and the prefabs on the engine stand-in, runs frames and reads
 	/// typed commands, one a line.
-	/// Usage: Host [teaser] [--data DIR] [--seed N]
+	/// Usage: Host [teaser] [--data DIR] [--seed N] [--language NAME]
 	/// </summary>
 	public class Program
 	{
@@ -35,12 +35,18 @@ namespace Host
 
 		public Session(string[] args)
 		{
+			// the device: an Android phone held in landscape, in English unless told otherwise
+			EngineHost.setPlatform(RuntimePlatform.Android);
+			EngineHost.setScreen(1920, 1080);
+			EngineHost.setSystemLanguage(SystemLanguage.English);
+
 			bool teaser = false;
 			for(int i = 0; i < args.Length; i++) {
 				if(args[i] == "teaser") teaser = true;
 				else if(args[i] == "--data" && i + 1 < args.Length) EngineHost.setPersistentDataPath(args[++i]);
 				else if(args[i] == "--seed" && i + 1 < args.Length) UnityEngine.Random.InitState(int.Parse(args[++i], CultureInfo.InvariantCulture));
-				else throw new ArgumentException("usage: Host [teaser] [--data DIR] [--seed N]");
+				else if(args[i] == "--language" && i + 1 < args.Length) EngineHost.setSystemLanguage((SystemLanguage)Enum.Parse(typeof(SystemLanguage), args[++i]));
+				else throw new ArgumentException("usage: Host [teaser] [--data DIR] [--seed N] [--language NAME]");
 			}
 
 			Prefabs.register();

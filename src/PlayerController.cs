@@ -165,11 +165,7 @@ namespace doodleRace {
 				return _vehicleParticle;
 			}
 			set {
-				if(_vehicleParticle != null) {
-					ObjectPool.poolInstance(_vehicleParticle.gameObject);
-				}
-				_vehicleParticle = value;
-				place(value, 0);
+				_vehicleParticle = replace(_vehicleParticle, value);
 			}
 		}
 
@@ -181,12 +177,19 @@ namespace doodleRace {
 				return _vehicleRigid;
 			}
 			set {
-				if(_vehicleRigid != null) {
-					ObjectPool.poolInstance(_vehicleRigid.gameObject);
-				}
-				_vehicleRigid = value;
-				place(value, 0);
+				_vehicleRigid = replace(_vehicleRigid, value);
 			}
+		}
+
+		/// <summary>
+		/// The item before goes back to the pool; the new one is placed on the car.
+		/// </summary>
+		private Transform replace(Transform before, Transform item) {
+			if(before != null) {
+				ObjectPool.poolInstance(before.gameObject);
+			}
+			place(item, 0);
+			return item;
 		}
 
 		private void place(Transform item, float height) {

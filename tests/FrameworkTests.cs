@@ -22,7 +22,7 @@ namespace Tests
 			List<string> calls = new List<string>();
 			System.Action<CustomEvent> once = null;
 			once = customEvent => { calls.Add("once"); dispatcher.removeEventListener("change", once); };
-			System.Action<CustomEvent> always = customEvent => calls.Add("always " + customEvent.data + " from " + (customEvent.target == dispatcher));
+			System.Action<CustomEvent> always = customEvent => calls.Add("always " + customEvent.data + " from " + ReferenceEquals(customEvent.target, dispatcher));
 
 			dispatcher.addEventListener("change", once);
 			dispatcher.addEventListener("change", always);

@@ -152,7 +152,7 @@ namespace UnityEngine
 		{
 			for(Type type = source.GetType(); type != typeof(Object); type = type.BaseType) {
 				foreach(FieldInfo field in type.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
-					if(field.IsInitOnly || field.IsNotSerialized) continue;
+					if(field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute), false)) continue;
 					if(!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) continue;
 					if(!serializable(field.FieldType)) continue;
 					field.SetValue(target, remap(field.GetValue(source), map));

@@ -45,7 +45,6 @@ namespace UnityEngine
 	{
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
-		public float mass = 1;
 		public bool isKinematic;
 
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
@@ -58,14 +57,12 @@ namespace UnityEngine
 			angularVelocity += change(torque, mode);
 		}
 
-		Vector3 change(Vector3 force, ForceMode mode)
+		/// <summary>
+		/// The change of velocity, for a body of mass 1.
+		/// </summary>
+		static Vector3 change(Vector3 force, ForceMode mode)
 		{
-			switch(mode) {
-				case ForceMode.Impulse: return force / mass;
-				case ForceMode.VelocityChange: return force;
-				case ForceMode.Acceleration: return force * Time.fixedDeltaTime;
-				default: return force / mass * Time.fixedDeltaTime;
-			}
+			return mode == ForceMode.Impulse || mode == ForceMode.VelocityChange ? force : force * Time.fixedDeltaTime;
 		}
 
 		internal void move(float deltaTime)

@@ -25,12 +25,6 @@ namespace UnityEngine
 		}
 
 		public void SetFloat(string propertyName, float value) { _floats[propertyName] = value; }
-
-		public float GetFloat(string propertyName)
-		{
-			float value;
-			return _floats.TryGetValue(propertyName, out value) ? value : 0;
-		}
 	}
 
 	public class Renderer : Component
@@ -97,7 +91,6 @@ namespace UnityEngine
 		public bool isStopped { get { return !_playing; } }
 
 		public void Play() { _playing = true; }
-		public void Stop() { _playing = false; }
 	}
 
 	public class Light : Behaviour

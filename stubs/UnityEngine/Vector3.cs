@@ -20,7 +20,6 @@ namespace UnityEngine
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
 		public static Vector3 back { get { return new Vector3(0, 0, -1); } }
-		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
 
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
@@ -48,11 +47,6 @@ namespace UnityEngine
 		public static Vector3 Cross(Vector3 a, Vector3 b)
 		{
 			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-		}
-
-		public static float Dot(Vector3 a, Vector3 b)
-		{
-			return a.x * b.x + a.y * b.y + a.z * b.z;
 		}
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
