@@ -19,7 +19,7 @@ namespace GooglePlayGames
 
 		public static void Activate()
 		{
-			if (_instance == null)
+			if(_instance == null)
 				_instance = new PlayGamesPlatform();
 
 			UnityEngine.Social.Active = _instance;
@@ -29,16 +29,16 @@ namespace GooglePlayGames
 
 		public void ReportScore(long score, string board, Action<bool> callback)
 		{
-			if (!_localUser.authenticated)
+			if(!_localUser.authenticated)
 			{
 				callback(false);
 				return;
 			}
 
-			if (!_boards.TryGetValue(board, out Dictionary<string, long> bests))
+			if(!_boards.TryGetValue(board, out Dictionary<string, long> bests))
 				_boards[board] = bests = new Dictionary<string, long>();
 
-			if (!bests.TryGetValue(_localUser.id, out long best) || score > best)
+			if(!bests.TryGetValue(_localUser.id, out long best) || score > best)
 				bests[_localUser.id] = score;
 
 			System.Console.WriteLine("[social] score " + score + " reported to " + board + ", best " + bests[_localUser.id]);
@@ -52,16 +52,16 @@ namespace GooglePlayGames
 
 		public void ShowLeaderboardUI()
 		{
-			if (_boards.Count == 0)
+			if(_boards.Count == 0)
 				System.Console.WriteLine("[social] leaderboards: none");
 
-			foreach (KeyValuePair<string, Dictionary<string, long>> board in _boards)
+			foreach(KeyValuePair<string, Dictionary<string, long>> board in _boards)
 				System.Console.WriteLine("[social] leaderboard " + board.Key + ": " + string.Join(", ", ranked(board.Value).Select(score => score.userID + " " + score.value)));
 		}
 
 		public void IncrementAchievement(string id, int steps, Action<bool> callback)
 		{
-			if (!_localUser.authenticated)
+			if(!_localUser.authenticated)
 			{
 				callback(false);
 				return;
@@ -136,14 +136,14 @@ namespace GooglePlayGames
 
 			public void LoadScores(Action<bool> callback)
 			{
-				if (!_platform._localUser.authenticated)
+				if(!_platform._localUser.authenticated)
 				{
 					callback(false);
 					return;
 				}
 
 				Dictionary<string, long> bests = null;
-				if (id != null)
+				if(id != null)
 					_platform._boards.TryGetValue(id, out bests);
 
 				scores = ranked((bests ?? new Dictionary<string, long>()).Where(best => _userFilter == null || _userFilter.Contains(best.Key)));

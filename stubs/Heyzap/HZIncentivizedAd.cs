@@ -26,7 +26,7 @@ namespace Heyzap
 
 		public static void Show()
 		{
-			if (!_available)
+			if(!_available)
 			{
 				tell("failed");
 				return;

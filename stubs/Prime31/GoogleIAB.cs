@@ -24,11 +24,11 @@ namespace Prime31
 			List<GooglePurchase> purchases = new List<GooglePurchase>();
 			List<GoogleSkuInfo> products = new List<GoogleSkuInfo>();
 
-			foreach (string sku in skus)
+			foreach(string sku in skus)
 			{
 				products.Add(new GoogleSkuInfo(sku, _price, _currency));
 
-				if (_granted.Contains(sku))
+				if(_granted.Contains(sku))
 					purchases.Add(new GooglePurchase(sku));
 			}
 
@@ -38,7 +38,7 @@ namespace Prime31
 
 		public static void purchaseProduct(string sku)
 		{
-			if (!_granted.Contains(sku))
+			if(!_granted.Contains(sku))
 			{
 				string error = "not paid: " + sku;
 				System.Console.WriteLine("[store] purchase failed: " + error + ", response: " + _responseError);

@@ -51,10 +51,10 @@ namespace UnityEngine
 
 		public T Call<T>(string methodName, params object[] args)
 		{
-			if (_className != "android.content.Intent")
+			if(_className != "android.content.Intent")
 				throw unknown(methodName);
 
-			switch (methodName)
+			switch(methodName)
 			{
 				case "setAction": _action = (string)args[0]; break;
 				case "putExtra": _extras[(string)args[0]] = args[1]; break;
@@ -66,7 +66,7 @@ namespace UnityEngine
 
 		public void Call(string methodName, params object[] args)
 		{
-			if (_className != "android.app.Activity" || methodName != "startActivity")
+			if(_className != "android.app.Activity" || methodName != "startActivity")
 				throw unknown(methodName);
 
 			lastStartedIntent = (AndroidJavaObject)args[0];
@@ -75,15 +75,15 @@ namespace UnityEngine
 
 		public override string ToString()
 		{
-			if (_uri != null)
+			if(_uri != null)
 				return _uri;
-			if (_className != "android.content.Intent")
+			if(_className != "android.content.Intent")
 				return _className;
 
 			string text = "Intent { action=" + _action;
-			if (_type != null)
+			if(_type != null)
 				text += ", type=" + _type;
-			foreach (KeyValuePair<string, object> extra in _extras)
+			foreach(KeyValuePair<string, object> extra in _extras)
 				text += ", " + extra.Key + "=" + extra.Value;
 			return text + " }";
 		}

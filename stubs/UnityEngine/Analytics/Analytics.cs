@@ -10,9 +10,9 @@ namespace UnityEngine.Analytics
 		{
 			string text = "[analytics] Unity " + customEventName;
 
-			if (eventData != null)
+			if(eventData != null)
 			{
-				foreach (KeyValuePair<string, object> pair in eventData)
+				foreach(KeyValuePair<string, object> pair in eventData)
 					text += ", " + pair.Key + "=" + System.Convert.ToString(pair.Value, CultureInfo.InvariantCulture);
 			}
 
