@@ -12,6 +12,15 @@ namespace Tests
 		const string START = "click MainMenu/MarketPanel/ContentLayout/DescriptionLine/ButtonLabel/Buttons/StartButton";
 
 		/// <summary>
+		/// The store's product id of a vehicle, as the game asks the store for it.
+		/// </summary>
+		public static string skuOf(Game game, string vehicle)
+		{
+			string[] identifiers = (string[])game.invoke(game.value("doodleRace.DoodleRace", "instance.market"), "getInAppStoreIdentifiers");
+			return identifiers.First(identifier => identifier.EndsWith("." + vehicle)).ToLower();
+		}
+
+		/// <summary>
 		/// A race, then the free gift of the finish menu: one box picked, its cups credited.
 		/// </summary>
 		static int takeFreeGift(Game game)
@@ -81,7 +90,7 @@ namespace Tests
 				Assert.Contains("item 16: Yacht (locked)", game.look());
 
 				// once the store has it paid, the purchase adds the vehicle
-				game.call("Stubs", "Prime31.GoogleIAB", "grantPurchase", "outofbrakes.yacht");
+				game.call("Stubs", "Prime31.GoogleIAB", "grantPurchase", skuOf(game, "Yacht"));
 				look = game.run("wait 1", BUY, "wait 2", "look");
 				Assert.Contains("item 16: Yacht (selected)", look);
 				Assert.Contains("DescriptionLine/ButtonLabel/Text: Yacht", look);

@@ -144,7 +144,7 @@ namespace Tests
 		{
 			using(Game game = new Game(played(16))) {
 				// the newest vehicle, bought and taken into the race
-				game.call("Stubs", "Prime31.GoogleIAB", "grantPurchase", "outofbrakes.yacht");
+				game.call("Stubs", "Prime31.GoogleIAB", "grantPurchase", MarketTests.skuOf(game, "Yacht"));
 				game.run("wait 6", "click MainMenu/StartMenuBar/ContentLayout/MarketButton", "wait 2", "item 16", "wait 1",
 					"click MainMenu/MarketPanel/ContentLayout/DescriptionLine/ButtonLabel/Buttons/BuyButton", "wait 1",
 					"click MainMenu/MarketPanel/ContentLayout/DescriptionLine/ButtonLabel/Buttons/StartButton", "wait 1");
