@@ -59,11 +59,6 @@ namespace Host
 			return gameObject;
 		}
 
-		public static T get<T>(GameObject gameObject) where T : Component
-		{
-			return gameObject.GetComponent<T>();
-		}
-
 		public static Text text(GameObject parent, string name, string value = "")
 		{
 			Text text = child(parent, name, typeof(Text)).GetComponent<Text>();

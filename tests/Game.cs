@@ -63,8 +63,6 @@ namespace Tests
 			return run("look");
 		}
 
-		public string output { get { return _output.ToString(); } }
-
 		/// <summary>
 		/// Calls a static member of the game, its stand-ins or the host, as a test's own call.
 		/// </summary>

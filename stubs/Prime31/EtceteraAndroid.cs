@@ -7,9 +7,6 @@ namespace Prime31
 	{
 		static readonly List<AndroidNotificationConfiguration> _scheduled = new List<AndroidNotificationConfiguration>();
 
-		// test
-		public static IReadOnlyList<AndroidNotificationConfiguration> scheduled { get { return _scheduled.AsReadOnly(); } }
-
 		public static void scheduleNotification(AndroidNotificationConfiguration config)
 		{
 			_scheduled.Add(config);

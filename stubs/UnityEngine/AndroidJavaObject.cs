@@ -16,9 +16,6 @@ namespace UnityEngine
 		readonly OrderedDictionary<string, object> _extras = new OrderedDictionary<string, object>();
 		string _uri;
 
-		// test
-		public static AndroidJavaObject lastStartedIntent { get; private set; }
-
 		public AndroidJavaObject(string className, params object[] args)
 		{
 			_className = className;
@@ -69,8 +66,7 @@ namespace UnityEngine
 			if(_className != "android.app.Activity" || methodName != "startActivity")
 				throw unknown(methodName);
 
-			lastStartedIntent = (AndroidJavaObject)args[0];
-			System.Console.WriteLine("[android] startActivity: " + lastStartedIntent.ToString().Replace("\n", "\\n"));
+			System.Console.WriteLine("[android] startActivity: " + args[0].ToString().Replace("\n", "\\n"));
 		}
 
 		public override string ToString()
