@@ -41,9 +41,10 @@ namespace Host
 			child(game, "Obstacles", typeof(ObstacleManager));
 
 			GameObject items = child(game, "Items");
+			// the road placed in the scene reaches as far as the car lays it ahead, so the first
+			// pieces with obstacles come from the obstacle manager the settings choose
 			attach(items, Prefabs.roadElement("RoadElement_start", typeof(RoadMarkedElement), 24), Vector3.zero);
-			attach(items, Prefabs.roadElement("RoadElement_1", typeof(RoadElement), 24), new Vector3(0, 0, -24));
-			attach(items, Prefabs.roadElement("RoadElement_2", typeof(RoadElement), 24), new Vector3(0, 0, -48));
+			for(int i = 1; i <= 5; i++) attach(items, Prefabs.roadElement("RoadElement_" + (i % 2 + 1), typeof(RoadElement), 24), new Vector3(0, 0, -24 * i));
 			items.AddComponent<RoadManager>();
 
 			GameObject playerObject = child(game, "Player");

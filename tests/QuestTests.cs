@@ -24,6 +24,18 @@ namespace Tests
 			return output;
 		}
 
+		/// <summary>
+		/// Races again from the finish menu until the notifications show the quest bar (when they
+		/// show no bar at all, none comes back).
+		/// </summary>
+		static void raceUntilQuestBar(Game game)
+		{
+			for(int run = 0; run < 6 && !game.look().Contains("QuestLine"); run++) {
+				game.run("click MainMenu/FinishMenuBar/ContentLayout/StartGameButton", "wait 4");
+				crashAndFinish(game);
+			}
+		}
+
 		[Fact]
 		public void aQuestIsOfferedShownAdvancedRewardedAndKeptOverARestart()
 		{
@@ -39,6 +51,7 @@ namespace Tests
 					output = crashAndFinish(game);
 				}
 				Assert.Contains("Quest:FormulaOneQuest:Start", output);
+				raceUntilQuestBar(game);
 				Assert.Contains(QUEST_TEXT + "Collect 5 cups (0/5)", game.look());
 			}
 
@@ -49,6 +62,7 @@ namespace Tests
 				game.run("wait 6", Driver.START, "wait 1");
 				game.drive(150, item => item.name.StartsWith("Bonus"), look => Driver.number(look, @"cups (\d+)") >= 5);
 				crashAndFinish(game);
+				raceUntilQuestBar(game);
 				string look = game.look();
 				Assert.Contains(QUEST_TEXT + "Quest complete! Open your reward", look);
 

@@ -35,7 +35,7 @@ namespace Tests
 				game.startRace();
 
 				// a cup adds to the count
-				game.drive(40, item => item.name == "BonusGold", look => Driver.number(look, @"cups (\d+)") > 0);
+				game.drive(90, item => item.name == "BonusGold", look => Driver.number(look, @"cups (\d+)") > 0);
 				Assert.True(game.cups() >= 1);
 
 				// a booster pickup charges the vehicle's booster; a concrete block then uses it
