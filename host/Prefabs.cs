@@ -91,6 +91,7 @@ namespace Host
 			foreach(string name in new[] { "RoadElement_1", "RoadElement_2" }) EngineHost.registerPrefab("Constructor/" + name, roadElement(name, typeof(RoadElement), 24));
 			for(int i = 1; i <= 3; i++) EngineHost.registerPrefab("Constructor/RoadElement_avenue_" + i, roadElement("RoadElement_avenue_" + i, typeof(AvenueElement), 96));
 			EngineHost.registerPrefab("Constructor/RoadElement_cross", roadElement("RoadElement_cross", typeof(CrossElement), 24));
+			EngineHost.registerPrefab("Constructor/RoadElement_railway", roadElement("RoadElement_railway", typeof(RailwayElement), 24));
 			foreach(string name in new[] { "RoadElement_lap", "RoadElement_record", "RoadElement_start" }) EngineHost.registerPrefab("Constructor/" + name, roadElement(name, typeof(RoadMarkedElement), 24));
 			for(int i = 1; i <= 2; i++) EngineHost.registerPrefab("Constructor/RoadElement_stadium_" + i, roadElement("RoadElement_stadium_" + i, typeof(StadiumElement), 96));
 			EngineHost.registerPrefab("Constructor/UtilityPole", root("UtilityPole", typeof(MeshRenderer)));

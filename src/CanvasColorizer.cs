@@ -8,16 +8,14 @@ namespace doodleRace {
 	public class CanvasColorizer : MonoBehaviour {
 		// static members
 		private static float[] _brightnesses = new float[] { 0.95f, 0.85f, 0.95f, 0.95f, 1.0f, 0.95f };
-		private static float _interval = 1;
+		private static float _interval = 360 / _brightnesses.Length;
 		private static float _brightness = 0;
 		private static float _color = 0;
 		public static float color {
 			get { return _color; }
 			set {
 				_color = value;
-				// 360 / 6 gives 60-degree segments; the spacing is set only through this setter,
-				// so before it is set each segment is 1 degree and the array index goes out of
-				// range.
+				// 360 / 6 gives 60-degree segments.
 				_interval = 360 / _brightnesses.Length;
 			}
 		}

@@ -54,7 +54,7 @@ namespace doodleRace {
 		public void playExplodeSound() {
 			// Clip is cleared in OnDisable, so the sound plays once per explosion even though
 			// Update calls this every frame.
-			if(_hitAudioSource.clip == null) {
+			if(_hitAudioSource != null && _hitAudioSource.clip == null) {
 				_hitAudioSource.clip = hits[UnityEngine.Random.Range(0, hits.Length)];
 				_hitAudioSource.Play();
 			}
@@ -115,9 +115,7 @@ namespace doodleRace {
 					_collider.enabled = true;
 				}
 
-				// Throws when there is no "SoundHit" child; the catch rethrows it with the
-				// object's name.
-				_hitAudioSource.clip = null;
+				if(_hitAudioSource != null) _hitAudioSource.clip = null;
 				_solidTransform.gameObject.SetActive(true);
 				_brokenTransform.gameObject.SetActive(false);
 

@@ -417,6 +417,7 @@ namespace doodleRace {
 			branoren.ObjectPool.poolInstanceFromResourses("Constructor/RoadElement_avenue_2", 1);
 			branoren.ObjectPool.poolInstanceFromResourses("Constructor/RoadElement_avenue_3", 1);
 			branoren.ObjectPool.poolInstanceFromResourses("Constructor/RoadElement_cross", 1);
+			branoren.ObjectPool.poolInstanceFromResourses("Constructor/RoadElement_railway", 1);
 			branoren.ObjectPool.poolInstanceFromResourses("Constructor/RoadElement_lap", 1);
 			branoren.ObjectPool.poolInstanceFromResourses("Constructor/RoadElement_record", 1);
 			branoren.ObjectPool.poolInstanceFromResourses("Constructor/RoadElement_start", 1);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Linq;
 using branoren;
 
 namespace doodleRace {
@@ -102,11 +103,12 @@ public class MarketController:MonoBehaviourDispatcher {
 			MainMenu mainMenu = DoodleRace.instance.mainMenu;
 			mainMenu.finishBar.accentShareButton(2.5f);
 			
-			// With fewer than 100 cups another draw is impossible, so input is locked for good;
-			// otherwise every box is unlocked for one more pick.
+			// With fewer than 100 cups another draw is impossible, so the boxes stay locked and a
+			// panel click closes the market once the input delay has run out; otherwise every box
+			// is unlocked for one more pick.
 			if (SettingManager.instance.cups < 100) {
 				marketPanel.infoLine.text	= LocaleManager.getString("interface_your_prize");
-				_inputDelay					= System.Single.MaxValue;
+				_inputDelay					= 4.0f;
 			} else {
 				for (int i = 0; i < _itemRendererList.Count; i++) {
 					MarketItemRenderer itemRenderer	= _itemRendererList[i];
@@ -208,8 +210,7 @@ public class MarketController:MonoBehaviourDispatcher {
 			
 			DoodleRace.instance.mainMenu.buttonClick.Play();
 			
-			close();
-			marketPanel.close();
+			mainMenu.closePanel();
 		}
 	}
 	
@@ -288,8 +289,9 @@ public class MarketController:MonoBehaviourDispatcher {
 					
 					AnalyticsDecorator.instance.sinkCups(100, giftName);
 				} else {
-					// A gift or quest reward opens a single box, so input stays blocked for good.
-					_inputDelay						= System.Single.MaxValue;
+					// A gift or quest reward opens a single box; once the four seconds of the box
+					// animation have run out, a panel click closes the market.
+					_inputDelay						= 4.0f;
 					
 					giftName						= "Gift";
 					
@@ -320,8 +322,8 @@ public class MarketController:MonoBehaviourDispatcher {
 	}
 	
 	/// <summary>
-	/// Builds the weighted draw list and shuffles it. The random comparer returns -1, 0 or 1 per
-	/// comparison, which gives a rough shuffle rather than a uniform one.
+	/// Builds the weighted draw list and shuffles it: each entry is ordered by a random key drawn
+	/// once.
 	/// </summary>
 	private void randomizeVehicles () {
 		_vehicleNameList	= new List <string>();
@@ -331,10 +333,7 @@ public class MarketController:MonoBehaviourDispatcher {
 				_vehicleNameList.Add(vehicleName);
 			}
 		}		
-		_vehicleNameList.Sort(delegate(string x, string y) {
-			int value = UnityEngine.Random.Range(-1,2);
-			return value;
-		});
+		_vehicleNameList = _vehicleNameList.OrderBy(vehicleName => UnityEngine.Random.value).ToList();
 	}
 	
 	/// <summary>

@@ -41,6 +41,7 @@ public class MarketGiftRenderer:MarketItemRenderer {
 		if (giftTransform) ObjectPool.poolInstance(giftTransform.gameObject);
 		
 		giftTransform	= null;
+		_lerp			= -1.0f;
 	}
 	
 	private Vector3 _localScale;

@@ -77,12 +77,13 @@ namespace doodleRace
 			}
 			else if (!hasRailway && Random.value < railwayProbability)
 			{
-				roadElement = createDefault();
+				GameObject instance = ObjectPool.getInstance("RoadElement_railway");
+				roadElement = instance.GetComponent<RoadElement>();
 			}
 			else if (!hasStadium && Random.value < stadiumProbability)
 			{
 				int index = Random.Range(1, 3);
-				GameObject instance = ObjectPool.getInstance("RoadElement_stadium_1");
+				GameObject instance = ObjectPool.getInstance("RoadElement_stadium_" + index);
 				roadElement = instance.GetComponent<RoadElement>();
 			}
 			else

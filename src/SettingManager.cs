@@ -203,9 +203,8 @@ namespace doodleRace {
 			string vehicles = string.Join(",", _vehicleList.ToArray());
 			setString("vehicles", vehicles);
 			setInt("free_gift_index", _freeGiftIndex);
-			// Stored in the current culture's format and read back with DateTime.Parse; a culture
-			// change between sessions can make parsing throw.
-			setString("free_gift_collected_time", _giftCollectedDateTime.ToString());
+			// Stored in the round-trip format, which DateTime.Parse reads in every culture.
+			setString("free_gift_collected_time", _giftCollectedDateTime.ToString("o"));
 			setString("locale", locale);
 			setBool("game_rated", gameRated);
 			setBool("fx", fxEnabled);
@@ -228,6 +227,7 @@ namespace doodleRace {
 
 			if(hasKey("version") == false) {
 				initDefaults();
+				isInitialized = true;
 				flush();
 			} else {
 				restore();

@@ -20,6 +20,7 @@ namespace doodleRace
 		public void init(string vehicleName, Camera camera, bool showTitle)
 		{
 			titlePanelTransform = transform.FindChild("TitlePanel");
+			titlePanelTransform.gameObject.SetActive(showTitle);
 			vehiclePanelTransform = transform.FindChild("VehiclePanel");
 
 			var contentTransform = vehiclePanelTransform.FindChild("ContentLayout");

@@ -48,9 +48,8 @@ namespace doodleRace
 			Transform textTransform = transform.FindChild ("Text"); 
 			Transform descTransform = transform.FindChild ("DescText");
 			
-			// Common screenshots hide the whole icon, so the Common case in the switch below is
-			// never reached through this method.
-			if (screenshotData.type == ScreenshotData.Type.Common) {
+			// With no screenshot taken yet, the whole icon is hidden.
+			if (screenshotData.type == ScreenshotData.Type.None) {
 				gameObject.SetActive (false);
 			} else {
 				
@@ -132,7 +131,7 @@ namespace doodleRace
 				}
 			}
 			
-			// The texture is set for every type, hidden Common icons included. The white color
+			// The texture is set for every type, hidden icons included. The white color
 			// keeps the image untinted.
 			Transform imageTransform = transform.FindChild ("RawImage");
 			RawImage image = imageTransform.GetComponent<RawImage> ();

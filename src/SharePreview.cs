@@ -57,6 +57,7 @@ namespace doodleRace
 			_lerpMovementIncrement = 2.5f;
 		
 			_lerpScaleIncrement = 3.0f;
+			_lerpScale = 0.0f;
 		
 			_isOpened = false;
 		
@@ -127,9 +128,10 @@ namespace doodleRace
 				lerpScale.y = Mathf.Clamp01 (lerpScale.y - 1.75f * Time.deltaTime);
 			
 				if (_lerpMovement == 1.0f) {
-					// Deactivates once the move reaches its end. The last position is still
-					// written below.
+					// Deactivates once the move reaches its end, and goes back to its place for the
+					// next show.
 					gameObject.SetActive (false);
+					lerpPosition = _fromPosition;
 				}
 			
 				transform.localPosition = lerpPosition;

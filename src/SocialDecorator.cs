@@ -269,11 +269,10 @@ namespace doodleRace
             {
                 IScore user = _tripLeaderboardList[i];
 
-                // The variable smallestDiff actually tracks the lowest score found so far, which
-                // starts at the player's own score.
-                if(user.value < currentUserScore && user.value < smallestDiff)
+                // smallestDiff is the gap to the nearest lower score found so far.
+                if(user.value < currentUserScore && currentUserScore - user.value < smallestDiff)
                 {
-                    smallestDiff = user.value;
+                    smallestDiff = currentUserScore - user.value;
                     index = i;
                 }
             }

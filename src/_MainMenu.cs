@@ -611,8 +611,8 @@ namespace doodleRace
 			
 			mainMenu.buttonClick.Play();
 
-			// The ad request goes through a one-shot 500 ms timer that is created once and never
-			// cleared, so later clicks on this bar only hide the notifications.
+			// The ad request goes through a one-shot 500 ms timer; while it is pending, another
+			// click only hides the notifications.
 			if (_adDelayTimer == null)
 			{
 				_adDelayTimer = new Timer(500, 1);
@@ -625,6 +625,8 @@ namespace doodleRace
 		
 		private void onAdDelayComplete(CustomEvent customEvent)
 		{
+			_adDelayTimer = null;
+
 			Console.trace("AdsDecorator.instance.isAvailable() = " + AdsDecorator.instance.isAvailable());
 
 			if (AdsDecorator.instance.isAvailable())

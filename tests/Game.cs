@@ -41,7 +41,7 @@ namespace Tests
 			return dataPath;
 		}
 
-		Type type(string assembly, string name)
+		public Type type(string assembly, string name)
 		{
 			return _context.LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, assembly + ".dll")).GetType(name, true);
 		}

@@ -41,10 +41,12 @@ namespace Tests
 				Assert.InRange(amount, 100, 130);
 				Assert.Contains("MainMenu/MarketPanel/ContentLayout/DescriptionLine/ButtonLabel/Text: " + amount, game.look());
 
-				// a tap on the stage closes the market; the bar counts down to the next gift
-				string look = game.run("touch 960 100", "wait 0.1", "release", "wait 2", "look");
+				// once the box has opened, a tap on the market closes it; the bar counts down to the
+				// next gift
+				string look = game.run("wait 1", "click MainMenu/MarketPanel/ContentLayout/PanelButton", "wait 2", "look");
 				Assert.DoesNotContain("MarketPanel", look);
 				Assert.Matches(@"FreeCupsLine/ContentLayout/StateDelay/AmountText: 00:0[23]:\d\d", look);
+				Assert.Contains("item 0: FormulaOne (selected)", game.run("click MainMenu/FinishMenuBar/ContentLayout/MarketButton", "wait 2", "look"));
 			}
 		}
 
@@ -113,7 +115,8 @@ namespace Tests
 		{
 			using(Game game = new Game()) {
 				object market = game.value("doodleRace.DoodleRace", "instance.market");
-				game.invoke(market, "randomizeVehicles");
+				// the draw is shuffled anew for each lottery; no shuffle may fail
+				for(int i = 0; i < 2000; i++) game.invoke(market, "randomizeVehicles");
 				List<string> draw = (List<string>)market.GetType().GetField("_vehicleNameList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(market);
 				Assert.DoesNotContain("FormulaOne", draw);
 				Assert.Equal(10, draw.Count(name => name == "Buggy"));

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -14,6 +15,9 @@ namespace Tests
 		[Fact]
 		public void eachToggleIsSavedReportedAndAppliedAndARestartFindsIt()
 		{
+			// the device's region changes between the two starts
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("ko-KR");
 			string dataPath;
 			using(Game game = new Game()) {
 				dataPath = game.dataPath;
@@ -36,6 +40,7 @@ namespace Tests
 				Assert.Equal(30, game.value("UnityEngine.Application", "targetFrameRate", "Stubs"));
 			}
 
+			CultureInfo.CurrentCulture = new CultureInfo("en-US");
 			using(Game game = new Game(dataPath)) {
 				object settings = game.value("doodleRace.SettingManager", "instance");
 				Assert.Equal(new object[] { false, false, true, false, true }, new[] { "soundEnabled", "musicEnabled", "fxEnabled", "tutorialEnabled", "conserveBatteryEnabled" }
@@ -43,6 +48,7 @@ namespace Tests
 				Assert.Equal(30, game.value("UnityEngine.Application", "targetFrameRate", "Stubs"));
 				Assert.Equal("ObstacleManager", game.value("doodleRace.DoodleRace", "instance.obstacleManager").GetType().Name);
 			}
+			CultureInfo.CurrentCulture = culture;
 		}
 
 		[Fact]
@@ -93,6 +99,7 @@ namespace Tests
 			string dataPath = Game.savedSettings("version=1.0.6", "tutorial=0", "score_top=1", "speed_top=99999");
 			using(Game game = new Game(dataPath)) {
 				game.run("wait 6", Driver.START, "wait 1");
+				Assert.Contains("DoodleRace/Items/RoadElement_record/Canvas/Text: New record!", game.look());
 				game.drive(60, item => item.name == "ObstacleConcrete", look => look.Contains("player: crash"), avoidConcrete: false);
 
 				string look = game.run("wait 3.6", "look");
@@ -113,6 +120,20 @@ namespace Tests
 				Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png.Take(4));
 				Assert.Equal(1024, png[16] << 24 | png[17] << 16 | png[18] << 8 | png[19]);
 				Assert.Equal(768, png[20] << 24 | png[21] << 16 | png[22] << 8 | png[23]);
+			}
+		}
+
+		[Fact]
+		public void anOrdinaryRunIsSharedWithItsDistanceAndSpeed()
+		{
+			// earlier bests that no run beats
+			string dataPath = Game.savedSettings("version=1.0.6", "tutorial=0", "score_top=99999", "speed_top=99999");
+			using(Game game = new Game(dataPath)) {
+				game.run("wait 6", Driver.START, "wait 1");
+				game.drive(60, item => item.name == "ObstacleConcrete", look => look.Contains("player: crash"), avoidConcrete: false);
+
+				string output = game.run("wait 5", "click MainMenu/FinishMenuBar/ContentLayout/ShareAndroidButton", "wait 2");
+				Assert.Matches("android.intent.extra.TEXT=I drove [0-9.]+ km at [0-9.]+ km/h with no brakes", output);
 			}
 		}
 	}
@@ -178,6 +199,11 @@ namespace Tests
 				Assert.Equal(cups + 15, (int)game.cups());
 				string look = game.run("wait 1", "look");
 				Assert.Contains("MainMenu/Notifications/EarnCupstLine/ContentLayout/StateEarned/AmountText: 15", look);
+
+				// with a new ad fetched, the bar's next tap shows it too
+				game.call("Stubs", "Heyzap.HZIncentivizedAd", "Fetch");
+				game.invoke(game.component("MainMenu/Notifications/EarnCupstLine", "doodleRace.EarnCupsBar"), "yesButtonClick");
+				Assert.Contains("[ads] incentivized_result_complete", game.run("wait 1"));
 			}
 		}
 

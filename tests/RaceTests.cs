@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -124,6 +125,62 @@ namespace Tests
 				Assert.Contains("paused", game.look());
 				Assert.Contains("cups=42", System.IO.File.ReadAllText(System.IO.Path.Combine(game.dataPath, "PlayerPrefs.txt")));
 				Assert.DoesNotContain("paused", game.run("click MainMenu/PauseMenuPanel/ResumeButton", "look"));
+			}
+		}
+	}
+
+	public class RoadRuleTests
+	{
+		[Fact]
+		public void aRailwayCrossingIsLaidWhenItsOddsComeButNeverTwiceInARow()
+		{
+			using(Game game = new Game()) {
+				game.run("wait 1");
+				dynamic road = game.value("doodleRace.DoodleRace", "instance.roadManager");
+				road.overrideProbabilities = true;
+				road.avenueProbability = 0f;
+				road.crossProbability = 0f;
+				road.railwayProbability = 1f;
+
+				road.addItem();
+				Assert.True(road.hasRailway);
+				Assert.Equal("RoadElement_railway", road.transform.GetChild(road.transform.childCount - 1).name);
+				road.addItem();
+				Assert.False(road.hasRailway);
+			}
+		}
+
+		[Fact]
+		public void theFriendToOvertakeIsTheNearestScoreBelowTheDistance()
+		{
+			using(Game game = new Game()) {
+				object social = game.value("doodleRace.SocialDecorator", "instance");
+				Type scoreType = game.type("Stubs", "UnityEngine.SocialPlatforms.IScore");
+				System.Collections.IList scores = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(scoreType));
+				foreach(var score in new[] { ("slow", 100L), ("near", 300L), ("far", 500L) }) {
+					scores.Add(Activator.CreateInstance(game.type("Stubs", "GooglePlayGames.PlayGamesPlatform+Score"), score.Item1, score.Item2));
+				}
+				social.GetType().GetField("_tripLeaderboardList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(social, scores);
+
+				// a distance of 2000 is a score of 400
+				Assert.Equal("near", scoreType.GetProperty("userID").GetValue(game.invoke(social, "getOvertakingFriend", 2000f)));
+				Assert.Null(game.invoke(social, "getOvertakingFriend", 400f));
+			}
+		}
+
+		[Fact]
+		public void anObstacleWithoutAHitSoundBreaksBlinksOutAndComesBackWhole()
+		{
+			using(Game game = new Game()) {
+				dynamic obstacle = game.call("Host", "Host.Prefabs", "obstacle", "Barrier", game.type("DoodleRace", "doodleRace.BarrierController"), false);
+				obstacle.transform.FindChild("SoundHit").gameObject.name = "Silence";
+				obstacle.SetActive(true);
+
+				game.invoke(game.componentOf(obstacle, "doodleRace.BarrierController"), "explode");
+				game.run("wait 7");
+				Assert.False(obstacle.activeSelf);
+				Assert.True(obstacle.transform.FindChild("Solid").gameObject.activeSelf);
+				Assert.False(obstacle.transform.FindChild("Broken").gameObject.activeSelf);
 			}
 		}
 	}
