@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using branoren;
-using TouchInput = UnityEngine.Input;
 
 namespace doodleRace
 {
@@ -75,9 +74,9 @@ namespace doodleRace
 
 			if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
 			{
-				for (int i=0;i<TouchInput.touchCount;i++)
+				for (int i=0;i<Input.touchCount;i++)
 				{
-					Touch touch = TouchInput.GetTouch(i);
+					Touch touch = Input.GetTouch(i);
 					
 					// Only touches that begin outside every UI element count, so button taps never
 					// also fire "change".
@@ -94,7 +93,7 @@ namespace doodleRace
 			}
 			else
 			{
-				if (TouchInput.GetMouseButtonDown(0) && !EventSystem.current.IsPointerOverGameObject())
+				if (Input.GetMouseButtonDown(0) && !EventSystem.current.IsPointerOverGameObject())
 				{
 					if (!MenuPanel.invalidateEvent()) return;
 
