@@ -600,7 +600,7 @@ namespace doodleRace {
 
 				this.mainMenu.instrumentPanel.cups = SettingManager.instance.cups;
 				// A distance of 1000 units shows as 2 on the panel.
-				this.mainMenu.instrumentPanel.distance = this.player.distance / 500;
+				this.mainMenu.instrumentPanel.distance = this.player.distance / PlayerController.UNITS_PER_KM;
 
 				// Speed stops updating after a crash, so the crash slowdown does not lower the
 				// shown or reported score.

@@ -228,7 +228,7 @@ namespace doodleRace
 			
 			Console.trace("onMarketPanelClosed()");
 			
-			openPanel(marketPanel, 0, false);
+			openPanel(marketPanel, MarketController.STATE_SHOW_ROOM, false);
 		}
 
 		public void onStageClick(CustomEvent customEvent = null)
@@ -279,7 +279,7 @@ namespace doodleRace
 						MarketController marketController = DoodleRace.instance.market;
 						Console.trace("re-open market panel");
 
-						if (panel is MarketPanel && marketController.state != 0)
+						if (panel is MarketPanel && marketController.state != MarketController.STATE_SHOW_ROOM)
 						{
 							if (!marketPanel.hasEventListener("close"))
 							{
@@ -575,7 +575,7 @@ namespace doodleRace
 				MenuPanel.invalidateEvent();
 			}
 
-			openPanel(marketPanel, 0, false);
+			openPanel(marketPanel, MarketController.STATE_SHOW_ROOM, false);
 			
 			AnalyticsDecorator.instance.marketButtonClick();
 		}

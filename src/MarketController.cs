@@ -95,7 +95,7 @@ public class MarketController:MonoBehaviourDispatcher {
 			string vehicleName = (selectedItem as MarketGiftRenderer).giftName;
 			
 			marketPanel.descLine.text = LocaleManager.getString("vehicle_" + vehicleName);
-			marketPanel.descLine.state = 3;
+			marketPanel.descLine.state = DescriptionLine.STATE_START;
 			
 			VehiclePresentation presentationRenderer = DoodleRace.instance.vehiclePresentation;
 			presentationRenderer.activate(vehicleName, 2.5f);
@@ -130,7 +130,7 @@ public class MarketController:MonoBehaviourDispatcher {
 			
 			marketPanel.infoLine.text	= LocaleManager.getString("interface_your_gift");
 			marketPanel.descLine.text	= string.Empty + (selectedItem as MarketGiftRenderer).giftAmount;
-			marketPanel.descLine.state	= 0;
+			marketPanel.descLine.state	= DescriptionLine.STATE_BACK;
 		}
 		
 		_isBusy = false;
@@ -234,7 +234,7 @@ public class MarketController:MonoBehaviourDispatcher {
 				if (SettingManager.instance.isVehicleAvailable(vehicleName)) {
 					marketPanel.infoLine.text		= LocaleManager.getString("vehicle_" + vehicleName);
 					marketPanel.descLine.text		= LocaleManager.getString("interface_start");
-					marketPanel.descLine.state		= 3;
+					marketPanel.descLine.state		= DescriptionLine.STATE_START;
 					
 					dispatchEvent(new CustomEvent("change", vehicleName));
 				} else {
@@ -244,9 +244,9 @@ public class MarketController:MonoBehaviourDispatcher {
 					
 					if (storeKit.canMakePayments()) {
 						marketPanel.descLine.text	= storeKit.getProductFormattedPrice("outOfBrakes." + vehicleName);
-						marketPanel.descLine.state	= 1;
+						marketPanel.descLine.state	= DescriptionLine.STATE_BUY_ALLOW;
 					} else {
-						marketPanel.descLine.state	= 2;
+						marketPanel.descLine.state	= DescriptionLine.STATE_BUY_DENY;
 					}
 				}
 				
@@ -452,7 +452,7 @@ public class MarketController:MonoBehaviourDispatcher {
 			
 			marketPanel.infoLine.text						= LocaleManager.getString("vehicle_" + vehicleName);
 			marketPanel.descLine.text						= LocaleManager.getString("interface_start");
-			marketPanel.descLine.state						= 3;
+			marketPanel.descLine.state						= DescriptionLine.STATE_START;
 			marketPanel.descLine.show();
 			
 			_scroll											= -_selectedIndex * _itemAreaWidth;
@@ -484,7 +484,7 @@ public class MarketController:MonoBehaviourDispatcher {
 				marketPanel.descLine.hide();
 			} else {
 				marketPanel.infoLine.text					= LocaleManager.getString("interface_pick_prize");
-				marketPanel.descLine.state					= 4;
+				marketPanel.descLine.state					= DescriptionLine.STATE_LABEL;
 				marketPanel.descLine.show();
 			}
 			

@@ -31,7 +31,7 @@ namespace doodleRace
 				MarketController marketController = DoodleRace.instance.market;
 				marketController.updateVehicles(names[1]);
 				descLine.text = LocaleManager.getString("vehicle_" + names[1]);
-				descLine.state = 3;
+				descLine.state = DescriptionLine.STATE_START;
 			}
 		}
 		
@@ -111,7 +111,7 @@ namespace doodleRace
 
 			MarketController marketController = DoodleRace.instance.market;
 
-			if (descLine.state == 1)
+			if (descLine.state == DescriptionLine.STATE_BUY_ALLOW)
 			{
 				string vehicleName = (marketController.selectedItem as MarketVehicleRenderer).vehicleName;
 				mainMenu.buttonClick.Play();
@@ -121,7 +121,7 @@ namespace doodleRace
 				storeKitMgr.addEventListener("upgradeError", onInAppPurchaseError);
 				storeKitMgr.purchaseProduct("outOfBrakes." + vehicleName);
 			}
-			else if (descLine.state == 2)
+			else if (descLine.state == DescriptionLine.STATE_BUY_DENY)
 			{
 				DoodleRace.instance.soundManager.buttonClickDisabled.Play();
 
@@ -129,18 +129,18 @@ namespace doodleRace
 
 				if (storeKitMgr.canMakePayments())
 				{
-					descLine.state = 1;
+					descLine.state = DescriptionLine.STATE_BUY_ALLOW;
 				}
 				else
 				{
-					descLine.state = 2;
+					descLine.state = DescriptionLine.STATE_BUY_DENY;
 				}
 			}
-			else if (descLine.state == 3)
+			else if (descLine.state == DescriptionLine.STATE_START)
 			{
 				mainMenu.buttonClick.Play();
 
-				if (marketController.state == 1)
+				if (marketController.state == MarketController.STATE_LOTTERY)
 				{
 					SettingManager.instance.vehicle = (marketController.selectedItem as MarketGiftRenderer).giftName;
 				}
@@ -165,7 +165,7 @@ namespace doodleRace
 				
 				mainMenu.startGameButtonClick(false);
 			}
-			else if (descLine.state == 0)
+			else if (descLine.state == DescriptionLine.STATE_BACK)
 			{
 				mainMenu.buttonClick.Play();
 

@@ -64,14 +64,14 @@ namespace doodleRace
         public static long convertDistanceToScore(float distance) 
         {
             // One score unit is 5 distance units, truncated: 1234 gives 123400 / 500 = 246.
-            return (long)(distance * 100 / 500);
+            return (long)(distance * 100 / PlayerController.UNITS_PER_KM);
         }
         
         public static float convertScoreToDistance(long score)
         {
             // Inverse of the distance conversion; truncation loses up to 5 units, so 246 maps back
             // to 1230.
-            return (score / (float)100) * 500;
+            return (score / (float)100) * PlayerController.UNITS_PER_KM;
         }
 
         public static long convertSpeedToScore(float speed) 

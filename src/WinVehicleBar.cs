@@ -46,8 +46,8 @@ namespace doodleRace
 
             mainMenu.buttonClick.Play();
 
-            // Sends the player to the market panel, passing 1 as the second argument.
-            this.doodleRace.mainMenu.openPanel(this.doodleRace.mainMenu.marketPanel, 1);
+            // Sends the player to the market panel's lottery.
+            this.doodleRace.mainMenu.openPanel(this.doodleRace.mainMenu.marketPanel, MarketController.STATE_LOTTERY);
 
             AnalyticsDecorator.instance.freeGiftButtonClick();
         }

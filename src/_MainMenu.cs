@@ -755,7 +755,7 @@ namespace doodleRace
 			if (!invalidateEvent()) return;
 			
 			mainMenu.buttonClick.Play();
-			doodleRace.mainMenu.openPanel(doodleRace.mainMenu.marketPanel, 2, false);
+			doodleRace.mainMenu.openPanel(doodleRace.mainMenu.marketPanel, MarketController.STATE_GIFT, false);
 			
 			AnalyticsDecorator.instance.freeCupsButtonClick();
 		}
@@ -1111,7 +1111,7 @@ namespace doodleRace
 			if (!invalidateEvent()) return;
 			
 			mainMenu.buttonClick.Play();
-			doodleRace.mainMenu.openPanel(doodleRace.mainMenu.marketPanel, 2, true);
+			doodleRace.mainMenu.openPanel(doodleRace.mainMenu.marketPanel, MarketController.STATE_GIFT, true);
 		}
 
 		public override void open(float delay=0.0F)
