@@ -46,9 +46,9 @@ namespace doodleRace
 			{
 				if(collider.CompareTag("Player") || collider.CompareTag("VehicleAvatar"))
 				{
-					ObstacleManager om = DoodleRace.instance.obstacleManager;
+					ObstacleManager obstacleManager = DoodleRace.instance.obstacleManager;
 					// Clearing hasBonus lets the obstacle manager place the next bonus.
-					om.hasBonus = false;
+					obstacleManager.hasBonus = false;
 					
 					SettingManager.instance.questTrigger(this);
 					
@@ -80,10 +80,10 @@ namespace doodleRace
 			{
 				if(_collider.enabled)
 				{
-					ObstacleManager om = DoodleRace.instance.obstacleManager;
-					om.resetBonusSequence();
+					ObstacleManager obstacleManager = DoodleRace.instance.obstacleManager;
+					obstacleManager.resetBonusSequence();
 					
-					om.hasBonus = false;
+					obstacleManager.hasBonus = false;
 				}
 			}
 			catch(System.Exception e)
@@ -99,17 +99,17 @@ namespace doodleRace
 		{
 			base.Update();
 			
-			Vector3 v3 = _modelTransform.localPosition;
+			Vector3 modelPosition = _modelTransform.localPosition;
 			// Bob and squash share one phase: at sin=1 the model sits at y 0.4 with y scale 1.0
 			// and x/z scale 0.8, so it stretches up as it rises.
-			v3.y = 0.2f + Mathf.Sin(Time.timeSinceLevelLoad * 14) * 0.2f;
+			modelPosition.y = 0.2f + Mathf.Sin(Time.timeSinceLevelLoad * 14) * 0.2f;
 			
 			Vector3 scale = _modelTransform.localScale;
 			scale.x = 0.9f + Mathf.Sin(Mathf.PI + Time.timeSinceLevelLoad * 14) * 0.1f;
 			scale.y = 0.9f + Mathf.Sin(Time.timeSinceLevelLoad * 14) * 0.1f;
 			scale.z = scale.x;
 			
-			_modelTransform.localPosition = v3;
+			_modelTransform.localPosition = modelPosition;
 			_modelTransform.localScale = scale;
 		}
 	}

@@ -84,15 +84,15 @@ namespace doodleRace
 		{
 			base.Update();
 			
-			Vector3 v3 = _modelTransform.localPosition;
-			v3.y = 0.2f + Mathf.Sin(Time.timeSinceLevelLoad * 14) * 0.2f;
+			Vector3 modelPosition = _modelTransform.localPosition;
+			modelPosition.y = 0.2f + Mathf.Sin(Time.timeSinceLevelLoad * 14) * 0.2f;
 			
 			Vector3 scale = _modelTransform.localScale;
 			scale.x = 0.9f + Mathf.Sin(Mathf.PI + Time.timeSinceLevelLoad * 14) * 0.1f;
 			scale.y = 0.9f + Mathf.Sin(Time.timeSinceLevelLoad * 14) * 0.1f;
 			scale.z = scale.x;
 			
-			_modelTransform.localPosition = v3;
+			_modelTransform.localPosition = modelPosition;
 			_modelTransform.localScale = scale;
 		}
 	}

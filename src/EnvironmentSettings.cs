@@ -52,10 +52,10 @@ namespace doodleRace
 				// Every item on the road must carry a RoadElement.
 				for (int j = 0; j < itemsTransform.childCount; j++)
 				{
-					Transform transform2 = itemsTransform.GetChild(j);
-					RoadElement thisComponent = transform2.GetComponent<RoadElement>();
+					Transform itemTransform = itemsTransform.GetChild(j);
+					RoadElement roadElement = itemTransform.GetComponent<RoadElement>();
 
-					thisComponent.changeEnvironment(this);
+					roadElement.changeEnvironment(this);
 				}
 			}
 		}
@@ -68,8 +68,8 @@ namespace doodleRace
 		{
 			for (int i = 0; i < transform.childCount; i++)
 			{
-				Transform transform = this.transform.GetChild(i);
-				transform.gameObject.SetActive(false);
+				Transform child = transform.GetChild(i);
+				child.gameObject.SetActive(false);
 			}
 
 			_environment = transform.FindChild("Day").GetComponent<Environment>();

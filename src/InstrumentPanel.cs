@@ -114,12 +114,12 @@ namespace doodleRace
 		{
 			_kmLocale = LocaleManager.getString("interface_km");
 			_kmhLocale = LocaleManager.getString("interface_kmh");
-			float _spd = _speed;
-			float _ds = _distance;
+			float currentSpeed = _speed;
+			float currentDistance = _distance;
 			_speed = -1f;
 			_distance = -1f;
-			speed = _spd;
-			distance = _ds;
+			speed = currentSpeed;
+			distance = currentDistance;
 		}
 		
 		public override void OnEnable()

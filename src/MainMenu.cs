@@ -47,7 +47,7 @@ namespace doodleRace
 			switch (commandArgs[0])
 			{
 				case "?":
-					string cl = "Console command list:"+
+					string commandList = "Console command list:"+
 						"\n - ads - shows mediation test suite." +
 						"\n - clear - clears console." +
 						"\n - log - outputs Unity's crash logs." +
@@ -56,7 +56,7 @@ namespace doodleRace
 						"\n - notify 'value' - fires notification after one minute (1), or cancels it and resets app icon budge number (0)." +
 						"\n - tutorial 'value' - enables (1) or disables (0) tutrial mode for next race.";
 						
-					Console.warning(cl);
+					Console.warning(commandList);
 					break;
 				case "ads":
 					AdsDecorator.instance.showMediationTestSuite();

@@ -429,8 +429,8 @@ public class MarketController:MonoBehaviourDispatcher {
 				bool available								= SettingManager.instance.isVehicleAvailable(vehicles[i].name);
 				
 				//	item
-				GameObject giftRendererInstance				= ObjectPool.getInstance("MarketVehicleRenderer", true);
-				MarketVehicleRenderer itemRenderer			= giftRendererInstance.GetComponent<MarketVehicleRenderer>();
+				GameObject vehicleRendererInstance			= ObjectPool.getInstance("MarketVehicleRenderer", true);
+				MarketVehicleRenderer itemRenderer			= vehicleRendererInstance.GetComponent<MarketVehicleRenderer>();
 				
 				itemRenderer.init(i, vehicles[i].name);
 				itemRenderer.isAvailable					= available;
@@ -545,10 +545,10 @@ public class MarketController:MonoBehaviourDispatcher {
 			// Item i sits i slots to the right of the screen centre plus the scroll offset, at
 			// depth 23 from the camera; a scroll of -2 * width centres item 2.
 			Vector3 position				= new Vector3(sx + _scroll + i * _itemAreaWidth, sy - 18.0f, 23 + zOffset);
-			Vector3 wp						= Camera.main.ScreenToWorldPoint(position);
+			Vector3 worldPosition			= Camera.main.ScreenToWorldPoint(position);
 			
 			MarketItemRenderer itemRenderer	= _itemRendererList[i];
-			itemRenderer.localPosition		= wp;
+			itemRenderer.localPosition		= worldPosition;
 		}
 	}
 	

@@ -92,25 +92,25 @@ namespace doodleRace
 			{
 				if(isAvailable)
 				{
-					float f = _content.saturation;
+					float saturation = _content.saturation;
 					
 					// A locked model desaturates twice as fast as an unlocked one saturates: 1.5
 					// per second down against 0.75 per second up, so a full fade up takes about
 					// 1.33 s.
-					if(f < 1)
+					if(saturation < 1)
 					{
-						f = Mathf.Clamp01(f + 0.75f * Time.deltaTime);
-						_content.saturation = f;
+						saturation = Mathf.Clamp01(saturation + 0.75f * Time.deltaTime);
+						_content.saturation = saturation;
 					}
 				}
 				else
 				{
-					float f = _content.saturation;
+					float saturation = _content.saturation;
 					
-					if(f > 0)
+					if(saturation > 0)
 					{
-						f = Mathf.Clamp01(f - 1.5f * Time.deltaTime);
-						_content.saturation = f;
+						saturation = Mathf.Clamp01(saturation - 1.5f * Time.deltaTime);
+						_content.saturation = saturation;
 					}
 				}
 				

@@ -10,7 +10,7 @@ namespace doodleRace
 		/// <summary>
 		/// X positions of the four lanes.
 		/// </summary>
-		private static readonly int[] lines = { -6, -2, 2, 6 };
+		private static readonly int[] lanes = { -6, -2, 2, 6 };
 		
 		/// <summary>
 		/// The hue is shared by all elements. Each created segment advances it by 0.5 degrees, so a
@@ -38,151 +38,151 @@ namespace doodleRace
 		{
 			// Every obstacle takes a lane by removing it from this shuffled copy, so no two
 			// obstacles on a segment share a lane.
-			List<int> shuffledlanes4 = new List<int>(lines);
+			List<int> shuffledLanes = new List<int>(lanes);
 			
 			// A random comparer gives an inconsistent order, which only roughly shuffles the
 			// lanes.
-			shuffledlanes4.Sort( delegate(int x, int y) { int sq = Random.Range(-1, 2); return sq; });
+			shuffledLanes.Sort( delegate(int x, int y) { int sq = Random.Range(-1, 2); return sq; });
 			
-			ObstacleManager om = DoodleRace.instance.obstacleManager;
+			ObstacleManager obstacleManager = DoodleRace.instance.obstacleManager;
 			
-			om.redistributeProbabilities(progress, seed);
+			obstacleManager.redistributeProbabilities(progress, seed);
 			
 			// create concrete road template
 			if(progress > 72)
 			{
-				GameObject concMain = om.createConcrete(1, false);
+				GameObject mainConcrete = obstacleManager.createConcrete(1, false);
 				
-				if(concMain)
+				if(mainConcrete)
 				{
-					Vector3 p = new Vector3();
-					p.z = transform.position.z;
+					Vector3 position = new Vector3();
+					position.z = transform.position.z;
 					
 					// choose row avoiding overlapping
-					if(om.prevObstacleConcreteRow == shuffledlanes4[0])
+					if(obstacleManager.prevObstacleConcreteRow == shuffledLanes[0])
 					{
-						om.prevObstacleConcreteRow = shuffledlanes4[1];
-						p.x = shuffledlanes4[1];
-						shuffledlanes4.RemoveAt(1);
+						obstacleManager.prevObstacleConcreteRow = shuffledLanes[1];
+						position.x = shuffledLanes[1];
+						shuffledLanes.RemoveAt(1);
 					}
 					else
 					{
-						om.prevObstacleConcreteRow = shuffledlanes4[0];
-						p.x = shuffledlanes4[0];
-						shuffledlanes4.RemoveAt(0);
+						obstacleManager.prevObstacleConcreteRow = shuffledLanes[0];
+						position.x = shuffledLanes[0];
+						shuffledLanes.RemoveAt(0);
 					}
 					
-					concMain.transform.localPosition = p;
+					mainConcrete.transform.localPosition = position;
 				}
 				
 				PlayerController player = DoodleRace.instance.player;
 				
 				if(player.speedScore > 55)
 				{
-					GameObject redctM = om.createReduction();
-					if(redctM)
+					GameObject reduction = obstacleManager.createReduction();
+					if(reduction)
 					{
-						om.hasObstacleReduction = true;
-						Vector3 v3 = new Vector3();
+						obstacleManager.hasObstacleReduction = true;
+						Vector3 position = new Vector3();
 						// Assumes a lane is left. At most two have been taken so far, so at least
 						// two remain.
-						v3.x = shuffledlanes4[0];
-						v3.z = transform.position.z;
-						redctM.transform.localPosition = v3;
-						shuffledlanes4.RemoveAt(0);
+						position.x = shuffledLanes[0];
+						position.z = transform.position.z;
+						reduction.transform.localPosition = position;
+						shuffledLanes.RemoveAt(0);
 					}
-					else om.hasObstacleReduction = false;
+					else obstacleManager.hasObstacleReduction = false;
 				}
 				
-				GameObject oilPuddleGO = om.createOilPuddle();
+				GameObject oilPuddleGO = obstacleManager.createOilPuddle();
 				if(oilPuddleGO)
 				{
-					om.hasOilPuddle = true;
-					Vector3 v3 = new Vector3();
-					v3.x = shuffledlanes4[0];
-					v3.z = transform.position.z;
+					obstacleManager.hasOilPuddle = true;
+					Vector3 position = new Vector3();
+					position.x = shuffledLanes[0];
+					position.z = transform.position.z;
 					
-					GameObject barrierGO = om.createBarrier();
+					GameObject barrierGO = obstacleManager.createBarrier();
 					// The barrier sits 10 units ahead of the puddle in the same lane and takes no
 					// lane of its own.
-					barrierGO.transform.localPosition = v3 + new Vector3(0, 0, 10);
+					barrierGO.transform.localPosition = position + new Vector3(0, 0, 10);
 					
-					oilPuddleGO.transform.localPosition = v3;
-					shuffledlanes4.RemoveAt(0);
+					oilPuddleGO.transform.localPosition = position;
+					shuffledLanes.RemoveAt(0);
 				}
-				else om.hasOilPuddle = false;
+				else obstacleManager.hasOilPuddle = false;
 				
-				GameObject bonusGO = om.createBonus();
+				GameObject bonusGO = obstacleManager.createBonus();
 				if(bonusGO)
 				{
-					Vector3 v3 = new Vector3();
+					Vector3 position = new Vector3();
 					// If concrete, reduction and oil puddle all took lanes, only one lane is left
 					// here.
-					v3.x = shuffledlanes4[0];
-					v3.z = transform.position.z;
+					position.x = shuffledLanes[0];
+					position.z = transform.position.z;
 					
-					bonusGO.transform.localPosition = v3;
-					shuffledlanes4.RemoveAt(0);
+					bonusGO.transform.localPosition = position;
+					shuffledLanes.RemoveAt(0);
 				}
 				
 				// The Count check is needed because the bonus may have used the last lane.
-				if(player.booster != null && shuffledlanes4.Count > 0)
+				if(player.booster != null && shuffledLanes.Count > 0)
 				{
-					GameObject boostGO = om.createBoost(player.booster.boostName);
+					GameObject boostGO = obstacleManager.createBoost(player.booster.boostName);
 					if(boostGO)
 					{
-						boostGO.transform.localPosition = new Vector3(shuffledlanes4[0], 0, transform.position.z);
-						shuffledlanes4.RemoveAt(0);
+						boostGO.transform.localPosition = new Vector3(shuffledLanes[0], 0, transform.position.z);
+						shuffledLanes.RemoveAt(0);
 					}
 				}
 				
-				if(shuffledlanes4.Count > 0)
+				if(shuffledLanes.Count > 0)
 				{
-					GameObject powerUpGO = om.createPowerUp();
+					GameObject powerUpGO = obstacleManager.createPowerUp();
 					if(powerUpGO)
 					{
-						powerUpGO.transform.localPosition = new Vector3(shuffledlanes4[0], 0, transform.position.z);
-						shuffledlanes4.RemoveAt(0);
+						powerUpGO.transform.localPosition = new Vector3(shuffledLanes[0], 0, transform.position.z);
+						shuffledLanes.RemoveAt(0);
 					}
 				}
 				
 				// the quest places its object in a free lane, taken off the list
-				GameObject questGO = om.createQuestObject(shuffledlanes4);
+				GameObject questGO = obstacleManager.createQuestObject(shuffledLanes);
 				if(questGO)
 				{
 					questGO.transform.localPosition += new Vector3(0, 0, transform.position.z);
 				}
 				
 				// choose forbidden lanes
-				if(concMain)
+				if(mainConcrete)
 				{
 					int[] forbidden;
 					
-					Vector3 v3 = concMain.transform.localPosition;
+					Vector3 position = mainConcrete.transform.localPosition;
 					// Concrete on an edge lane blocks the opposite edge too, if that lane is still
 					// free, so a full wall can form. This uses the shuffled list's index, not the
 					// lane value.
-					if(v3.x == lines[0]) forbidden = new[]{ lines[3] };
-					else if(v3.x == lines[3]) forbidden = new[]{ lines[0] };
+					if(position.x == lanes[0]) forbidden = new[]{ lanes[3] };
+					else if(position.x == lanes[3]) forbidden = new[]{ lanes[0] };
 					else forbidden = new int[0];
 					
 					int i = -1;
 					for(var t = 0; t < forbidden.Length; t++)
 					{
-						i = shuffledlanes4.IndexOf(forbidden[t]);
+						i = shuffledLanes.IndexOf(forbidden[t]);
 						if(i != -1) break;
 					}
 					
 					if(i != -1)
 					{
-						GameObject concExt = om.createConcrete(0.5f, false);
+						GameObject extraConcrete = obstacleManager.createConcrete(0.5f, false);
 						
-						if(concExt)
+						if(extraConcrete)
 						{
-							v3 = new Vector3();
-							v3.x = shuffledlanes4[i];
-							v3.z = transform.position.z;
-							concExt.transform.localPosition = v3;
+							position = new Vector3();
+							position.x = shuffledLanes[i];
+							position.z = transform.position.z;
+							extraConcrete.transform.localPosition = position;
 						}
 					}
 				}

@@ -167,10 +167,10 @@ namespace doodleRace
 				}
 				else if (_roadElementIndex % 21 == 0)
 				{
-					float number = 1.0f / 21.0f;
+					float kmPerElement = 1.0f / 21.0f;
 					instance = ObjectPool.getInstance("RoadElement_lap");
 					RoadMarkedElement roadMarkedElement = instance.GetComponent<RoadMarkedElement>();
-					roadMarkedElement.label = NumberFormatter.format(number * _roadElementIndex) + " " + LocaleManager.getString("interface_km");
+					roadMarkedElement.label = NumberFormatter.format(kmPerElement * _roadElementIndex) + " " + LocaleManager.getString("interface_km");
 				}
 				else
 				{
@@ -223,8 +223,8 @@ namespace doodleRace
 			
 			for (int i = 0; i < transform.childCount; i++)
 			{
-				Transform transform = this.transform.GetChild(i);
-				element = transform.GetComponent<RoadElement>();
+				Transform child = transform.GetChild(i);
+				element = child.GetComponent<RoadElement>();
 
 				element.create(0.0f, _seed);
 				_frontPosition.z -= element.length;

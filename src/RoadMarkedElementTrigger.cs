@@ -25,12 +25,12 @@ namespace doodleRace
 				// Expects the direct parent to hold a RoadMarkedElement.
 				Transform t = transform.parent;
 				
-				RoadMarkedElement re = t.GetComponent<RoadMarkedElement>();
+				RoadMarkedElement roadMarkedElement = t.GetComponent<RoadMarkedElement>();
 				
 				SideWallController sideWall = DoodleRace.instance.sideWall;
 				// Every entry by a Player-tagged collider pushes a reminder, which replaces any
 				// items still queued.
-				sideWall.pushItem(SideWallController.SIGN_REMINDER, re.sideWallLabel);
+				sideWall.pushItem(SideWallController.SIGN_REMINDER, roadMarkedElement.sideWallLabel);
 			}
 		}
 	}

@@ -134,25 +134,25 @@ namespace doodleRace
 
                 if (SettingManager.instance.tutorialEnabled)
                 {
-                    ObstacleManager om = DoodleRace.instance.obstacleManager;
-					var go = om.gameObject;
+                    ObstacleManager obstacleManager = DoodleRace.instance.obstacleManager;
+					var go = obstacleManager.gameObject;
                     // The manager component is swapped on the same GameObject; the type check
                     // keeps a repeated call from replacing a manager that is already right.
-                    if (!(om is TutorialObstacleManager))
+                    if (!(obstacleManager is TutorialObstacleManager))
                     {
                         // Destroy is deferred to the end of the frame, so for that frame the old
                         // and new managers both exist.
-                        UnityEngine.Object.Destroy(om);
+                        UnityEngine.Object.Destroy(obstacleManager);
                         go.AddComponent<TutorialObstacleManager>();
                     }
                 }
                 else
                 {
-                    ObstacleManager om = DoodleRace.instance.obstacleManager;
-					var go = om.gameObject;
-                    if (om is TutorialObstacleManager)
+                    ObstacleManager obstacleManager = DoodleRace.instance.obstacleManager;
+					var go = obstacleManager.gameObject;
+                    if (obstacleManager is TutorialObstacleManager)
                     {
-                        UnityEngine.Object.Destroy(om);
+                        UnityEngine.Object.Destroy(obstacleManager);
                         go.AddComponent<ObstacleManager>();
                     }
                 }
@@ -318,9 +318,9 @@ namespace doodleRace
 
             // Both listeners are removed on either outcome, so the next restore click can register
             // them again.
-            var sk = customEvent.target as branoren.StoreKitDecorator;
-            sk.removeEventListener("restoreComplete", onRestorePurchasesComplete);
-            sk.removeEventListener("restoreError", onRestorePurchasesError);
+            var storeKit = customEvent.target as branoren.StoreKitDecorator;
+            storeKit.removeEventListener("restoreComplete", onRestorePurchasesComplete);
+            storeKit.removeEventListener("restoreError", onRestorePurchasesError);
             infoLine.highlightedText = branoren.LocaleManager.getString("settings_restore_success");
         }
 
@@ -328,9 +328,9 @@ namespace doodleRace
         {
             Console.error("onRestorePurchasesError");
 
-            var sk = customEvent.target as branoren.StoreKitDecorator;
-            sk.removeEventListener("restoreComplete", onRestorePurchasesComplete);
-            sk.removeEventListener("restoreError", onRestorePurchasesError);
+            var storeKit = customEvent.target as branoren.StoreKitDecorator;
+            storeKit.removeEventListener("restoreComplete", onRestorePurchasesComplete);
+            storeKit.removeEventListener("restoreError", onRestorePurchasesError);
             infoLine.highlightedText = branoren.LocaleManager.getString("settings_restore_failed");
         }
 

@@ -83,17 +83,17 @@ namespace doodleRace
 					textTransform.gameObject.SetActive (true);
 					descTransform.gameObject.SetActive (true);
 							
-					string str = LocaleManager.getString ("vehicle_" + screenshotData.vehicleName);
+					string vehicleText = LocaleManager.getString ("vehicle_" + screenshotData.vehicleName);
 					// Splits at the last space, so a name like "Big Red Truck" shows as "Big Red"
 					// over "Truck". A name with no space is shown on one line.
-					int divideIndex = str.LastIndexOf (" ");
+					int divideIndex = vehicleText.LastIndexOf (" ");
 			
 					if (divideIndex != -1) {
 				
-						string str1 = str.Substring (0, divideIndex);
-						string str2 = str.Substring (divideIndex + 1);
+						string firstLine = vehicleText.Substring (0, divideIndex);
+						string secondLine = vehicleText.Substring (divideIndex + 1);
 										
-						this.description = str1 + "\n" + str2;
+						this.description = firstLine + "\n" + secondLine;
 					} else {
 				
 						this.description = LocaleManager.getString ("vehicle_" + screenshotData.vehicleName);

@@ -70,10 +70,10 @@ namespace doodleRace
 			string filePath = Application.persistentDataPath + "/ShareScreenShot.png";
 		
 		
-			Texture2D tex = image.texture as Texture2D;
-			// EncodeToPNG needs a readable Texture2D. If the image holds another texture type, tex
+			Texture2D texture = image.texture as Texture2D;
+			// EncodeToPNG needs a readable Texture2D. If the image holds another texture type, texture
 			// is null and this throws.
-			byte[] pngData = tex.EncodeToPNG ();
+			byte[] pngData = texture.EncodeToPNG ();
 		
 			FileStream fileStream = File.Open (filePath, FileMode.Create);
 			BinaryWriter binaryWriter = new BinaryWriter (fileStream);
@@ -112,8 +112,8 @@ namespace doodleRace
         	AndroidJavaClass unity = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
         	AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
         
-        	AndroidJavaObject jChooser = intentClass.CallStatic<AndroidJavaObject>("createChooser", intentObject, itemRenderer.label);
-        	currentActivity.Call ("startActivity", jChooser);
+        	AndroidJavaObject chooser = intentClass.CallStatic<AndroidJavaObject>("createChooser", intentObject, itemRenderer.label);
+        	currentActivity.Call ("startActivity", chooser);
 		}
 	 
 	

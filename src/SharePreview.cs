@@ -93,18 +93,18 @@ namespace doodleRace
 		
 			if (! _isOpened) {
 				_lerpScale = Mathf.Clamp01 (_lerpScale + _lerpScaleIncrement * Time.deltaTime);
-				Vector3 position = transform.localScale;
+				Vector3 scale = transform.localScale;
 				// Squaring eases the opening. The fill increment of 3/s reaches full size in about
 				// 0.33 s.
-				position.y = Mathf.Pow (_lerpScale, 2);
+				scale.y = Mathf.Pow (_lerpScale, 2);
 		
-				if (position.y == 1) {
+				if (scale.y == 1) {
 					_lerpMovement = 0.0f;
 					_delay = 2.0f;
 					_isOpened = true;
 				}
 		
-				transform.localScale = position;
+				transform.localScale = scale;
 			} else {
 				if (_delay > 0.0f) {
 					_delay = Mathf.Clamp (_delay - Time.deltaTime, 0.0f, 200.0f);

@@ -66,10 +66,10 @@ namespace doodleRace
 				_objectNextList.Clear();
 			}
 			
-			GameObject gameObject = branoren.ObjectPool.getInstance(name, true);
-			gameObject.transform.parent = transform;
+			GameObject instance = branoren.ObjectPool.getInstance(name, true);
+			instance.transform.parent = transform;
 			
-			SideWallItem sideWallItem = gameObject.GetComponent<SideWallItem>();
+			SideWallItem sideWallItem = instance.GetComponent<SideWallItem>();
 			
 			// SignArrow group styled
 			if(name == SIGN_ARROW || name == SIGN_CROSS || name == SIGN_SLASH)
@@ -81,10 +81,10 @@ namespace doodleRace
 				// reamant items delay
 				for(var i = 1; i < 3; i++)
 				{
-					gameObject = branoren.ObjectPool.getInstance(name, true);
-					gameObject.transform.parent = transform;
+					instance = branoren.ObjectPool.getInstance(name, true);
+					instance.transform.parent = transform;
 					
-					sideWallItem = gameObject.GetComponent<SideWallItem>();
+					sideWallItem = instance.GetComponent<SideWallItem>();
 					
 					// Arrow-style signs come in a series of three, started 0.25 s apart with
 					// indices -1, 0 and 1, so they are offset by gap on either side of the first.
@@ -149,8 +149,8 @@ namespace doodleRace
 			// relies on poolInstance unparenting each child, or it never ends.
 			while(transform.childCount > 0)
 			{
-				Transform t = transform.GetChild(0);
-				branoren.ObjectPool.poolInstance(t.gameObject);
+				Transform child = transform.GetChild(0);
+				branoren.ObjectPool.poolInstance(child.gameObject);
 			}
 		}
 		

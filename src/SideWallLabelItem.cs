@@ -57,11 +57,11 @@ namespace doodleRace
 				_explodeCounter += Time.deltaTime;
 				
 				_waveBlinkCounter += 3.5f * Time.deltaTime;
-				float temp = _waveBlinkCounter + Mathf.PI / 2;
+				float phase = _waveBlinkCounter + Mathf.PI / 2;
 				// Because the phase is squared, the alpha oscillation speeds up over time. The
 				// counter starts at 0 (phase pi/2, alpha 0) and the blink ends once it passes 9,
 				// about 2.6 s.
-				labelColor.a = Mathf.Cos(temp * temp * 0.5f);
+				labelColor.a = Mathf.Cos(phase * phase * 0.5f);
 				
 				labelText.color = labelColor;
 				

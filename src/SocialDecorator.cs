@@ -443,9 +443,9 @@ namespace doodleRace
             string result = string.Empty;
             
             foreach (KeyValuePair<string, IAchievement> item in _achievementDict) {
-                IAchievement achi = item.Value;
+                IAchievement achievement = item.Value;
                 
-                result += achi.id + " " + achi.percentCompleted + " " + achi.completed + " " + achi.lastReportedDate + "\n";
+                result += achievement.id + " " + achievement.percentCompleted + " " + achievement.completed + " " + achievement.lastReportedDate + "\n";
             }
             
             return result;

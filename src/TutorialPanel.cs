@@ -108,14 +108,14 @@ namespace doodleRace
 				string message = LocaleManager.getString (_currentSlide);
 				message = string.Format(message, "");
 				// The localized text must contain a comma. The part before it goes on the first
-				// line and the part after it on the second. Without a comma, strs[1] throws and is
+				// line and the part after it on the second. Without a comma, parts[1] throws and is
 				// rethrown as a UnityException.
-				string[] strs = message.Split (new string[]{","}, System.StringSplitOptions.None);
+				string[] parts = message.Split (new string[]{","}, System.StringSplitOptions.None);
 				
-				label.text = strs[0];
+				label.text = parts[0];
 			
 			
-				description.text = strs[1];
+				description.text = parts[1];
 			}
 			else
 			{

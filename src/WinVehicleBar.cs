@@ -67,10 +67,10 @@ namespace doodleRace
                 int cupCount = 100 - SettingManager.instance.cups;
 
 					var amountTextTransform = stateDelayTransform.FindChild("AmountText");
-					var textTransform1 = stateDelayTransform.FindChild("Text");
+					var textTransform = stateDelayTransform.FindChild("Text");
 
 					var amountText = amountTextTransform.GetComponent<UnityEngine.UI.Text>();
-					var text1 = textTransform1.GetComponent<UnityEngine.UI.Text>();
+					var text = textTransform.GetComponent<UnityEngine.UI.Text>();
 
 					var delayString = branoren.LocaleManager.getString("notification_win_vehicle_delay");
 					// The count is shown separately, so the format placeholder is filled with an
@@ -78,18 +78,18 @@ namespace doodleRace
 					delayString = string.Format(delayString, string.Empty);
 
                     amountText.text = string.Empty + cupCount;
-                    text1.text = delayString;
+                    text.text = delayString;
             }
             else
             {
                 stateDelayTransform.gameObject.SetActive(false);
                 stateReadyTransform.gameObject.SetActive(true);
 
-					var textTransform2 = stateReadyTransform.FindChild("Text");
+					var textTransform = stateReadyTransform.FindChild("Text");
 
-					var text2 = textTransform2.GetComponent<UnityEngine.UI.Text>();
+					var text = textTransform.GetComponent<UnityEngine.UI.Text>();
 
-                    text2.text = branoren.LocaleManager.getString("notification_win_vehicle_ready");
+                    text.text = branoren.LocaleManager.getString("notification_win_vehicle_ready");
             }
         }
 

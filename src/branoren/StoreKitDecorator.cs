@@ -102,9 +102,9 @@ namespace branoren {
 			Console.trace(string. Format("queryInventorySucceededEvent. total purchases: {0}, total skus: {1}", purchases.Count, skus.Count));
 
 
-            MarketController mc = DoodleRace.instance.market;
+            MarketController marketController = DoodleRace.instance.market;
 
-            string[] ids = mc.getInAppStoreIdentifiers();
+            string[] ids = marketController.getInAppStoreIdentifiers();
 
             for(int i = 0; i < purchases.Count; i++)
             {
