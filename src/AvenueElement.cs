@@ -22,8 +22,6 @@ namespace doodleRace
 		// inherited from RoadElement
 		public override void create(float progress, float seed)
 		{
-			ObstacleManager om = DoodleRace.instance.obstacleManager;
-			
 			EnvironmentSettings environmentSettings = DoodleRace.instance.environment;
 			
 			changeEnvironment(environmentSettings);

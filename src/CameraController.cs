@@ -44,7 +44,7 @@ namespace doodleRace {
 		private void landscapeRatio() {
 			Camera mainCamera = _landscapeCamera;
 
-			float ratio = (float)(Screen.width) / (float)(Screen.height);
+			float ratio = (float)Screen.width / Screen.height;
 			if(ratio < 1.5f) {
 				mainCamera.fieldOfView = 24.0f;
 			} else if(ratio < 1.6f) {
@@ -63,7 +63,7 @@ namespace doodleRace {
 		private void portraitRatio() {
 			Camera mainCamera = _portraitCamera;
 
-			float ratio = (float)(Screen.height) / (float)(Screen.width);
+			float ratio = (float)Screen.height / Screen.width;
 			if(ratio < 1.5f) {
 				mainCamera.fieldOfView = 36.00f;
 			} else if(ratio < 1.6f) {
@@ -100,7 +100,7 @@ namespace doodleRace {
 				landscapeRatio();
 			} else {
 				_cameraTransform = _portraitCamera.transform;
-				_canvas.worldCamera = _portraitCamera.GetComponent<Camera>();
+				_canvas.worldCamera = _portraitCamera;
 
 				portraitRatio();
 			}

@@ -28,7 +28,7 @@ namespace doodleRace {
 				Vector3 force = UnityEngine.Random.insideUnitSphere;
 
 				particleData.rigidbody.AddForce(position * forceMultiplier * UnityEngine.Random.Range(0.015f, 0.075f), ForceMode.Impulse);
-				particleData.rigidbody.AddTorque(force * 1.0f, ForceMode.Impulse);
+				particleData.rigidbody.AddTorque(force, ForceMode.Impulse);
 			}
 		}
 

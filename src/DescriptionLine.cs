@@ -98,8 +98,7 @@ namespace doodleRace
 
 						var textTransform = buttonLabelTransform.FindChild("Text");
 
-						var text = textTransform.GetComponent<UnityEngine.UI.Text>();
-						bubbleLabelText = text;
+						bubbleLabelText = textTransform.GetComponent<UnityEngine.UI.Text>();
                 }
                 bubbleLabelText.text = value;
             }

@@ -80,13 +80,13 @@ namespace doodleRace {
 			_solidRenderer = _solidTransform.GetComponent<Renderer>();
 
 			foreach(Transform child in _brokenTransform) {
-				var particleData = new ParticleData(child.transform, UnityEngine.Random.value < shadowRatio);
+				var particleData = new ParticleData(child, UnityEngine.Random.value < shadowRatio);
 				_particleDataList.Add(particleData);
 			}
 
 			if(_brokenSideTransform != null) {
 				foreach(Transform child in _brokenSideTransform) {
-					var particleData = new ParticleData(child.transform, UnityEngine.Random.value < shadowRatio);
+					var particleData = new ParticleData(child, UnityEngine.Random.value < shadowRatio);
 					_particleDataList.Add(particleData);
 				}
 			}

@@ -307,9 +307,9 @@ namespace doodleRace {
 				if(!branoren.ObjectPool.hasInstance(name + "Particle")) branoren.ObjectPool.poolInstanceFromResourses("Vehicles/" + name + "Particle", 1);
 				if(!branoren.ObjectPool.hasInstance(name + "Rigid")) branoren.ObjectPool.poolInstanceFromResourses("Vehicles/" + name + "Rigid", 1);
 
-				GameObject vehicleInstance = branoren.ObjectPool.getInstance("" + name);
-				GameObject vehicleParticleInstance = branoren.ObjectPool.getInstance("" + name + "Particle");
-				GameObject vehicleRigidInstance = branoren.ObjectPool.getInstance("" + name + "Rigid");
+				GameObject vehicleInstance = branoren.ObjectPool.getInstance(name);
+				GameObject vehicleParticleInstance = branoren.ObjectPool.getInstance(name + "Particle");
+				GameObject vehicleRigidInstance = branoren.ObjectPool.getInstance(name + "Rigid");
 				VehicleBase vehicleComponent = vehicleInstance.GetComponent<VehicleBase>();
 
 				player.vehicle = vehicleInstance.transform;

@@ -20,9 +20,7 @@ namespace doodleRace
 
 		public void Update()
 		{
-			Vector3 offset;
-
-			offset = new Vector3();
+			Vector3 offset = new Vector3();
             offset.x = 0.8f * Mathf.Sin(Time.timeSinceLevelLoad * 0.5f);
             offset.z = 0.8f * Mathf.Cos(Time.timeSinceLevelLoad * 0.5f);
 

@@ -51,8 +51,7 @@ namespace doodleRace
                 {
 					                    var textTransform = transform.FindChild("Text");
 
-					var text = textTransform.GetComponent<UnityEngine.UI.Text>();
-					labelText = text;
+					labelText = textTransform.GetComponent<UnityEngine.UI.Text>();
                 }
                 labelText.text = value;
             }

@@ -99,7 +99,7 @@ namespace doodleRace
 
 		public void minimize()
 		{
-			float aspectRatio = (float)Screen.width / (float)Screen.height;
+			float aspectRatio = (float)Screen.width / Screen.height;
 			
 			if (aspectRatio < 1.5f)
 			{

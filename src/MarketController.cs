@@ -477,7 +477,7 @@ public class MarketController:MonoBehaviourDispatcher {
 			}
 			
 			// Start centred on the middle box: 8 boxes give index 4.
-			int index										= (int) (_itemRendererList.Count / 2.0f);
+			int index										= _itemRendererList.Count / 2;
 			
 			if (state == STATE_GIFT) {
 				marketPanel.infoLine.text					= LocaleManager.getString("interface_pick_gift");

@@ -42,7 +42,7 @@ namespace doodleRace
 			
 			// A random comparer gives an inconsistent order, which only roughly shuffles the
 			// lanes.
-			shuffledLanes.Sort( delegate(int x, int y) { int sq = Random.Range(-1, 2); return sq; });
+			shuffledLanes.Sort( delegate(int x, int y) { return Random.Range(-1, 2); });
 			
 			ObstacleManager obstacleManager = DoodleRace.instance.obstacleManager;
 			

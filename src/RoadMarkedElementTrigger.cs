@@ -23,9 +23,7 @@ namespace doodleRace
 			if(collider.CompareTag("Player"))
 			{
 				// Expects the direct parent to hold a RoadMarkedElement.
-				Transform t = transform.parent;
-				
-				RoadMarkedElement roadMarkedElement = t.GetComponent<RoadMarkedElement>();
+				RoadMarkedElement roadMarkedElement = transform.parent.GetComponent<RoadMarkedElement>();
 				
 				SideWallController sideWall = DoodleRace.instance.sideWall;
 				// Every entry by a Player-tagged collider pushes a reminder, which replaces any

@@ -390,8 +390,7 @@ namespace doodleRace
 				var secondRowTransform = layoutTransform.FindChild("SecondRow");
 				var infoTransform = layoutTransform.FindChild("InfoLine");
 
-				var info = infoTransform.GetComponent<InfoLine>();
-				infoLine = info;
+				infoLine = infoTransform.GetComponent<InfoLine>();
                 // The info line resets to its default label every time the panel is enabled.
                 infoLine.text = branoren.LocaleManager.getString("settings_label");
 
@@ -409,17 +408,11 @@ namespace doodleRace
 					var batteryTransform = secondRowTransform.FindChild("BatteryToggleButton");
 					var fxTransform = secondRowTransform.FindChild("FxToggleButton");
 
-					var music = musicTransform.GetComponent<UnityEngine.UI.Toggle>();
-					var sound = soundTransform.GetComponent<UnityEngine.UI.Toggle>();
-					var tutorial = tutorialTransform.GetComponent<UnityEngine.UI.Toggle>();
-					var battery = batteryTransform.GetComponent<UnityEngine.UI.Toggle>();
-					var fx = fxTransform.GetComponent<UnityEngine.UI.Toggle>();
-
-					musicToggleButton = music;
-					soundToggleButton = sound;
-					tutorialToggleButton = tutorial;
-					batteryToggleButton = battery;
-					fxToggleButton = fx;
+					musicToggleButton = musicTransform.GetComponent<UnityEngine.UI.Toggle>();
+					soundToggleButton = soundTransform.GetComponent<UnityEngine.UI.Toggle>();
+					tutorialToggleButton = tutorialTransform.GetComponent<UnityEngine.UI.Toggle>();
+					batteryToggleButton = batteryTransform.GetComponent<UnityEngine.UI.Toggle>();
+					fxToggleButton = fxTransform.GetComponent<UnityEngine.UI.Toggle>();
 
                     // Toggles are synced from saved settings before any click handler can compare
                     // against them.

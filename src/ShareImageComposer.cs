@@ -27,9 +27,7 @@ namespace doodleRace
 
 			var textTransform = contentTransform.FindChild("Text");
 
-			var text = textTransform.GetComponent<UnityEngine.UI.Text>();
-
-			vehicleText = text;
+			vehicleText = textTransform.GetComponent<UnityEngine.UI.Text>();
 
 			// Vehicle names map to locale keys with a "vehicle_" prefix.
 			vehicleText.text = branoren.LocaleManager.getString("vehicle_" + vehicleName);
@@ -45,8 +43,7 @@ namespace doodleRace
 
 			var imageTransform = contentTransform.FindChild("Image");
 
-			var imageComponent = imageTransform.GetComponent<UnityEngine.UI.Image>();
-			image = imageComponent;
+			image = imageTransform.GetComponent<UnityEngine.UI.Image>();
 			// Hidden after its references are cached; init looks up its own transforms, so it
 			// works while inactive.
 			gameObject.SetActive(false);

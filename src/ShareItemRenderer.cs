@@ -96,7 +96,7 @@ namespace doodleRace
 						this.description = firstLine + "\n" + secondLine;
 					} else {
 				
-						this.description = LocaleManager.getString ("vehicle_" + screenshotData.vehicleName);
+						this.description = vehicleText;
 					}
 			
 					this.label = LocaleManager.getString ("interface_new_vehicle");

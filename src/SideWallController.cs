@@ -170,7 +170,7 @@ namespace doodleRace
 					Vector3 localPosition = item.localPosition;
 					// Items travel from z -48 at lerp 1 to 0 at lerp 0 and to +48 at -1 on a cubic
 					// curve, so they slow near the centre.
-					localPosition.z = -48 * Mathf.Pow(1 * item.lerpPosition, 3);
+					localPosition.z = -48 * Mathf.Pow(item.lerpPosition, 3);
 					localPosition.z -= item.gap * item.index;
 					item.localPosition = localPosition;
 					

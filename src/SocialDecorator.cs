@@ -71,7 +71,7 @@ namespace doodleRace
         {
             // Inverse of the distance conversion; truncation loses up to 5 units, so 246 maps back
             // to 1230.
-            return (score / (float)100) * PlayerController.UNITS_PER_KM;
+            return score / 100f * PlayerController.UNITS_PER_KM;
         }
 
         public static long convertSpeedToScore(float speed) 
@@ -82,7 +82,7 @@ namespace doodleRace
         
         public static float convertScoreToSpeed(long score)
         {
-            return score / (float)100;
+            return score / 100f;
         }
 
 
@@ -262,7 +262,7 @@ namespace doodleRace
             long currentUserScore = convertDistanceToScore(distance);
 
 
-            long smallestDiff = convertDistanceToScore(distance);
+            long smallestDiff = currentUserScore;
 
             int index = -1;
             for(int i = 0; i < _tripLeaderboardList.Count; i++)
