@@ -69,8 +69,8 @@ public class MarketGiftRenderer:MarketItemRenderer {
 		base.OnBecameVisible();
 		
 		if (contentTransform == null) {
-			GameObject siblingInstance	= ObjectPool.getInstance("GiftBox_" + _giftBoxIndex, true);
-			contentTransform			= siblingInstance.transform;
+			GameObject giftBoxInstance	= ObjectPool.getInstance("GiftBox_" + _giftBoxIndex, true);
+			contentTransform			= giftBoxInstance.transform;
 
 			contentTransform.parent		= transform;
 	

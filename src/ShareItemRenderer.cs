@@ -74,10 +74,10 @@ namespace doodleRace
 					this.description = 
 						NumberFormatter.format (dist) + " " + LocaleManager.getString ("interface_km");
 				
-					string template_mail_0 = LocaleManager.getString ("mail_common") + "\nhttp://racinggame.example/";
+					string commonMail = LocaleManager.getString ("mail_common") + "\nhttp://racinggame.example/";
 					// The localized template may use {0} for distance and {1} for speed, in that
 					// order.
-					_shareText = string.Format (template_mail_0, dist, speed);
+					_shareText = string.Format (commonMail, dist, speed);
 					break;
 				case ScreenshotData.Type.Vehicle:
 					textTransform.gameObject.SetActive (true);
@@ -101,10 +101,10 @@ namespace doodleRace
 			
 					this.label = LocaleManager.getString ("interface_new_vehicle");
 					
-					string template_mail_1 = LocaleManager.getString ("mail_new_vehicle") + "\nhttp://racinggame.example/";
+					string newVehicleMail = LocaleManager.getString ("mail_new_vehicle") + "\nhttp://racinggame.example/";
 					// Here {0} is the raw vehicle name, not the localized one shown in the
 					// description.
-					_shareText = string.Format (template_mail_1, screenshotData.vehicleName);
+					_shareText = string.Format (newVehicleMail, screenshotData.vehicleName);
 					break;
 				case ScreenshotData.Type.Speed:
 					textTransform.gameObject.SetActive (true);
@@ -114,8 +114,8 @@ namespace doodleRace
 					this.description = 
 						NumberFormatter.format (speed) + " " + LocaleManager.getString ("interface_kmh");
 					
-					string template_mail_2 = LocaleManager.getString ("mail_new_speed") + "\nhttp://racinggame.example/";
-					_shareText = string.Format (template_mail_2, speed);
+					string newSpeedMail = LocaleManager.getString ("mail_new_speed") + "\nhttp://racinggame.example/";
+					_shareText = string.Format (newSpeedMail, speed);
 					break;
 				case ScreenshotData.Type.Distance:
 					textTransform.gameObject.SetActive (true);
@@ -125,8 +125,8 @@ namespace doodleRace
 					this.description = 
 						NumberFormatter.format (dist) + " " + LocaleManager.getString ("interface_km");
 					
-					string template_mail_3 = LocaleManager.getString ("mail_new_top") + "\nhttp://racinggame.example/";
-					_shareText = string.Format (template_mail_3, dist);
+					string newTopMail = LocaleManager.getString ("mail_new_top") + "\nhttp://racinggame.example/";
+					_shareText = string.Format (newTopMail, dist);
 					break;
 				}
 			}
