@@ -71,8 +71,8 @@ namespace doodleRace
 		
 		
 			Texture2D texture = image.texture as Texture2D;
-			// EncodeToPNG needs a readable Texture2D. If the image holds another texture type, texture
-			// is null and this throws.
+			// EncodeToPNG needs a readable Texture2D. If the image holds another texture type,
+			// texture is null and this throws.
 			byte[] pngData = texture.EncodeToPNG ();
 		
 			FileStream fileStream = File.Open (filePath, FileMode.Create);
